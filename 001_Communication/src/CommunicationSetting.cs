@@ -145,9 +145,10 @@ namespace Communication
         /// <returns>複製した設定</returns>
         public object Clone()
         {
-            // CanUseTcp and EnableDebgMsg are not copied, so the clone gets true and false
-            // respectively whatever this instance holds.
             CommunicationSetting NewSet = new CommunicationSetting();
+
+            NewSet._bSelTcp = this._bSelTcp;
+            NewSet._bDebugMode = this._bDebugMode;
 
             NewSet._strHost = this._strHost;
             NewSet._nTcpPort = this._nTcpPort;

@@ -13,6 +13,7 @@ using System.Xml.Serialization;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using NEW_LINE = Communication.CommunicationSetting.NewLineCode;
 
 namespace Communication
 {
@@ -2104,6 +2105,7 @@ namespace Communication
 			{ this.lstBatch.Add(new BatchCmdData("CLEARSYSLOG", "none", "Clear system log data.", ExecBatchClearSysLogData)); }
 			{ this.lstBatch.Add(new BatchCmdData("GETEEPROM", "(save main eeprom data file path)", "Get main eeprom dta.", ExecBatchGetEepromData)); }
 			{ this.lstBatch.Add(new BatchCmdData("SETEEPROM", "(load main eeprom data file path)", "Set main eeprom dta.", ExecBatchSetEepromData)); }
+			{ this.lstBatch.Add(new BatchCmdData("USEROPE", "(operation) (code)", "Set user operation", ExecBatchUserOperation)); }
 
 			{ this.lstBatch.Add(new BatchCmdData("EXIT", "[(id)]", "Request exit from binary mode", ExecBatchExitBinaryMode)); }
 		}

@@ -146,12 +146,6 @@ namespace Communication
                             }
                         }
                     }
-                    else
-                    {
-                        // For a status other than WAIT or NEXT the same line is added a second
-                        // time, so the result holds it twice.
-                        stArrray.Add(strRet);
-                    }
                 }
                 else
                 {

@@ -20,7 +20,7 @@ namespace Communication
             /// <summary>
             /// 通信できました
             /// </summary>
-            E_RCVED_STATE_OK = 0,
+            E_RCVED_STATE_NORMAL = 0,
             /// <summary>
             /// 通信できませんでした
             /// </summary>
@@ -45,7 +45,7 @@ namespace Communication
         }
 
         /// <summary>
-        /// State is left at its default value, E_RCVED_STATE_OK.
+        /// State is left at its default value, E_RCVED_STATE_NORMAL.
         /// </summary>
         public RecievedBinData(UInt16 nCmdNo, UInt16 nDataLen, byte[] bDataBuf)
         {

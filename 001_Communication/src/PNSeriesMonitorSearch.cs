@@ -166,7 +166,10 @@ namespace Communication
 
                 Byte[] sendBytes = { 0, 0, 0, 0 };
                 client = new UdpClient();
-                IPEndPoint ep = new IPEndPoint(IPAddress.Broadcast, port);
+                // MONITOR_SEARCH_ADDRESS, when set, sends the probe to that address instead of
+                // the broadcast address.
+                string strSearchAddr = Environment.GetEnvironmentVariable("MONITOR_SEARCH_ADDRESS");
+                IPEndPoint ep = new IPEndPoint(String.IsNullOrEmpty(strSearchAddr) ? IPAddress.Broadcast : IPAddress.Parse(strSearchAddr), port);
                 Trace.WriteLine("Send Broadcast packet.");
                 client.Send(sendBytes, sendBytes.Length, ep);
 

@@ -72,6 +72,10 @@ namespace Communication
     #region commDlgGlobalDefines
     public enum COMMUNICATION_METHOD
     {
+        /// <summary>
+        /// No method yet: the value before any connection.
+        /// </summary>
+        E_COMMUNICATION_METHOD_NONE = -1,
         [System.ComponentModel.DescriptionAttribute("ASCII")]
         E_COMMUNICATION_METHOD_ASCII = 0,
         [System.ComponentModel.DescriptionAttribute("Binary")]

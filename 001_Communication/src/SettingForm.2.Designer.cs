@@ -109,6 +109,7 @@ namespace Communication
             // 
             resources.ApplyResources(this.txtBTcpPort, "txtBTcpPort");
             this.txtBTcpPort.Name = "txtBTcpPort";
+            this.txtBTcpPort.TextChanged += new System.EventHandler(this.txtBTcpPort_TextChanged);
             // 
             // lblTcpPort
             // 

@@ -63,6 +63,14 @@ namespace Communication
         {
             _cmtst.HostName = txtBHost.Text;
         }
+        private void txtBTcpPort_TextChanged(object sender, EventArgs e)
+        {
+            UInt16 nPort;
+            if (UInt16.TryParse(txtBTcpPort.Text, out nPort))
+            {
+                _cmtst.TcpPort = nPort;
+            }
+        }
         private void rdBCom_CheckedChanged(object sender, EventArgs e)
         {
             this.grBCom.Enabled = rdBCom.Checked;

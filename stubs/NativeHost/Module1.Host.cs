@@ -1,0 +1,124 @@
+// Stand-in for the native host of Module1: the host's functions and data that Module1 uses and
+// does not hold, declared so that it compiles. Nothing in it runs the host; calling one of these
+// natives throws, as Module1's own natives do on a machine without the host.
+using System.Runtime.CompilerServices;
+using System.Security;
+
+internal struct CIniManaged { }
+
+internal enum __enative_startup_state { __uninitialized, __initializing, __initialized }
+
+internal unsafe partial class Module1
+{
+    [FixedAddressValueType]
+    internal static uint __native_dllmain_reason = uint.MaxValue;
+    [FixedAddressValueType]
+    internal static __enative_startup_state __native_startup_state;
+    [FixedAddressValueType]
+    internal static int g_iBrowLogChg;
+    [FixedAddressValueType]
+    internal static int amc;
+    [FixedAddressValueType]
+    internal static bool alz;
+    [FixedAddressValueType]
+    internal static bool ama;
+    [FixedAddressValueType]
+    internal static bool amb;
+    [FixedAddressValueType]
+    internal static bool amf;
+    [FixedAddressValueType]
+    internal static uint amj;
+    [FixedAddressValueType]
+    internal static delegate*<void>* amk;
+    [FixedAddressValueType]
+    internal static delegate*<void>* aml;
+    /// <summary>The list control's item comparison callback (lParam1, lParam2, lParamSort).</summary>
+    internal static delegate*<int, int, int, int> rs;
+
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern int _atexit_m(delegate*<void> func);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void _exit_callback();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void _app_exit_callback();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern CWnd* AfxGetMainWnd();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern AFX_MSGMAP* amx();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern AFX_MSGMAP* aqm();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern AFX_MSGMAP* asz();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern AFX_MSGMAP* aue();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern AFX_MSGMAP* awh();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern AFX_MSGMAP* awv();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern AFX_MSGMAP* ayu();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void anu(CControlBarDlg* p);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void arl(CIniManaged* p);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void atg(CLogListCtrl* p, int nMode);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void atr(cr* p, int nNewSize, int nGrowBy);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void ban(bo* p, int nNewSize, int nGrowBy);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void ayj(stTempErrorLog* destination, stTempErrorLog* source);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern int azi(CTempLogCtrl* p, CStdioFile* file);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern int azj(CTempLogCtrl* p, CStdioFile* file);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern int azr(CTempLogCtrl* p, CStdioFile* file);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern int azs(CTempLogCtrl* p, CStdioFile* file);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern bool bbb();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern bool bbc();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void bbf();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void bbt(b.LanguageSupport* p);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void bbw();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void bcj(object value);
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern object bck();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void bcl();
+
+    // Exit callbacks that the RegisterExitCallback functions hand to _atexit_m.
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void arw();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void ary();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void asa();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void asc();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void ase();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void asg();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void asi();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void ask();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void asm();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void aso();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void asq();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void ass();
+    [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    internal static extern void ayi();
+}
