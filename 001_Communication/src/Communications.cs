@@ -178,7 +178,7 @@ namespace Communication
 		/// </summary>
 		public Boolean Connected
 		{
-			get { return _bIsOpen; }
+			get { return this.eConState == CONNECTION_STATE.CONNECTION_STATE_CONNECTED; }
 		}
 
 		public CONNECTION_STATE ConnectionState
@@ -3551,7 +3551,7 @@ namespace Communication
 				{
 					// A line with no matching name fails. Inside a command list or a script, that
 					// stops the remaining lines.
-					OnMessage(String.Format(Resources.UNKOWN_COMMAND_ERROR_FORMAT, strLine));
+					OnMessage(String.Format(Resources.UNKOWN_COMMAND_ERROR_FORMAT, 0, strLine));
 					bRtn = false;
 				}
 			}
