@@ -6,6 +6,14 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+/// <summary>The tests' program, for the application domains that need one (see BatchTests).</summary>
+static class Program
+{
+    static void Main()
+    {
+    }
+}
+
 /// <summary>
 /// Runs a test body on its own STA thread, as a Windows Forms program runs, and lets the body act
 /// on the dialogs that the code under test shows from that thread.
@@ -33,6 +41,7 @@ static class Ui
     /// <summary>
     /// Each time a form of type T is open on this thread, hands it to act once. Call before the
     /// code that shows the dialog; the returned timer is stopped with Dispose.
+    /// Forms shown by Mono's MessageBox are found with T = Form.
     /// </summary>
     public static System.Windows.Forms.Timer OnForm<T>(Action<T> act) where T : Form
     {
@@ -44,7 +53,8 @@ static class Ui
             {
                 if (f.Visible && done.Add(f))
                 {
-                    act(f);
+                    // posted, so that nested dialogs run outside the timer's tick
+                    f.BeginInvoke(act, f);
                 }
             }
         };
