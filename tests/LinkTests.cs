@@ -157,6 +157,11 @@ public class LinkTests
     {
         using (var link = new Link())
         {
+            // a close straight after the connect, before the receive task may have started
+            link.Binary();
+            link.Comm.CloseSockBinary();
+            link.WaitState(CONNECTION_STATE.CONNECTION_STATE_NONE);
+
             link.Binary();
             Assert.Equal(COMMUNICATION_METHOD.E_COMMUNICATION_METHOD_BINARY, link.Comm.CommunicationMethod);
             Assert.True(link.Comm.Test(0));

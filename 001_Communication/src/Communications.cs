@@ -1903,8 +1903,9 @@ namespace Communication
 			arg.ns = this.objStream;
 			arg.CommMethod = CommMethod;
 
-			// Task起動
-			this.SockReceiveTask = Task<SockReceiveTaskResult>.Factory.StartNew(SockReceive, arg, cancelSockReceiveSource.Token);
+			// Task起動: started without the token, so that a close before the task runs still lets
+			// the loop end normally and the continuation release the socket.
+			this.SockReceiveTask = Task<SockReceiveTaskResult>.Factory.StartNew(SockReceive, arg);
 
 			// 後処理
 			this.SockReceiveTask.ContinueWith( (Task<SockReceiveTaskResult> t) =>

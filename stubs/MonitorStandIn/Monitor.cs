@@ -86,6 +86,9 @@ namespace StandIn
         /// <summary>Every binary command received, in order.</summary>
         public readonly List<byte> Received = new List<byte>();
 
+        /// <summary>The time the device takes before it answers a request, in ms.</summary>
+        public int AnswerDelay = 50;
+
         readonly object sync = new object();
         readonly List<IDisposable> open = new List<IDisposable>();
         TcpListener asciiListener, binaryListener;
@@ -269,6 +272,7 @@ namespace StandIn
             string line;
             while ((line = ReadLine(s)) != null)
             {
+                Thread.Sleep(AnswerDelay);
                 if (line.StartsWith("+"))
                 {
                     AnswerExtended(s, line);
@@ -440,6 +444,7 @@ namespace StandIn
                 {
                     continue;
                 }
+                Thread.Sleep(AnswerDelay);
                 Fault fault = Fault.None;
                 lock (sync)
                 {
