@@ -60,6 +60,16 @@ public class LinkTests
     }
 
     [Fact]
+    public void EveryResourceStringIsShipped()
+    {
+        var names = typeof(Communications).Assembly.GetType("Communication.Resources")
+            .GetProperties(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+            .Where(p => p.PropertyType == typeof(string)).ToArray();
+        Assert.Equal(27, names.Length);
+        Assert.All(names, p => Assert.False(string.IsNullOrEmpty((string)p.GetValue(null)), p.Name));
+    }
+
+    [Fact]
     public void AsciiLinkConnectsAsyncCancelsAndCloses()
     {
         using (var link = new Link())
