@@ -94,14 +94,16 @@ public class LinkTests
             link.Comm.CloseSockAscii();
             link.WaitState(CONNECTION_STATE.CONNECTION_STATE_NONE);
 
-            string cancelled = null;
-            link.Comm.ConnectionCancelEvent += (s, m) => cancelled = m;
-            link.Monitor.Stop();
+            // a cancel before the connection task has run, or while it runs, ends without a link
+            string ended = null;
+            link.Comm.ConnectionCancelEvent += (s, m) => ended = m;
+            link.Comm.ConnectionErrorEvent += (s, m) => ended = m;
             link.Comm.ConnectAscii();
             link.Comm.ConnectionCancel();
-            for (int i = 0; i < 100 && cancelled == null && link.Comm.ConnectionState != CONNECTION_STATE.CONNECTION_STATE_NONE; i++) Thread.Sleep(50);
+            for (int i = 0; i < 100 && ended == null; i++) Thread.Sleep(50);
+            Assert.NotNull(ended);
             link.WaitState(CONNECTION_STATE.CONNECTION_STATE_NONE);
-            link.Monitor.Start();
+            Assert.False(link.Comm.Connected);
         }
     }
 
