@@ -40,10 +40,6 @@ static class Program
         Console.WriteLine("model name: " + string.Join(" / ", comm.SendRcvAsciiMessage("INF1????", 0)));
         Console.WriteLine("extended reply: " + string.Join(" / ", comm.SendRcvAsciiMessageEx("1", "1", "R", "SRNO", "0", 0)));
         comm.CloseSockAscii();
-        while (comm.Connected)
-        {
-            Thread.Sleep(50);
-        }
 
         Console.WriteLine("Binary link to {0}", host);
         if (comm.ConnectSockBinary(host) != CONNECTION_ERROR_STATE.CONNECTION_ERROR_NONE)

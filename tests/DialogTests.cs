@@ -157,7 +157,7 @@ public class DialogTests
     }
 
     [Fact]
-    public void LoginDialogCredentialsConnectAndAWrongPasswordLeavesTheLinkClosed()
+    public void LoginDialogCredentialsConnectAndAWrongPasswordOrCancelLeavesTheLinkClosed()
     {
         using (var link = new Link("admin", "secret"))
         {
@@ -176,6 +176,11 @@ public class DialogTests
                 }
                 Assert.False(link.Comm.Connected);
                 Assert.Equal('*', mask);
+                using (Ui.OnForm<FormLogin>(f => Ui.Click(f, "btnCancel")))
+                {
+                    Assert.Equal(CONNECTION_ERROR_STATE.CONNECTION_ERROR_PORT, link.Comm.ConnectSockAscii("127.0.0.1", Link.AsciiPort));
+                }
+                Assert.Equal(CONNECTION_STATE.CONNECTION_STATE_NONE, link.Comm.ConnectionState);
                 using (Ui.OnForm<FormLogin>(f =>
                 {
                     Ui.Find<TextBox>(f, "txtBUserName").Text = "admin";

@@ -67,12 +67,6 @@ sealed class Link : IDisposable
             Thread.Sleep(50);
         }
         Assert.Equal(state, Comm.ConnectionState);
-        if (state == CONNECTION_STATE.CONNECTION_STATE_NONE)
-        {
-            // a close turns the state to NONE first; the receive task's continuation releases
-            // the socket a moment later, and a connect before that would lose its own socket
-            Thread.Sleep(300);
-        }
     }
 
     public void Dispose()

@@ -169,16 +169,18 @@ public class LinkTests
     {
         using (var link = new Link())
         {
-            // a close straight after the connect, before the receive task may have started
-            link.Binary();
-            link.Comm.CloseSockBinary();
-            link.WaitState(CONNECTION_STATE.CONNECTION_STATE_NONE);
-
-            link.Binary();
-            Assert.Equal(COMMUNICATION_METHOD.E_COMMUNICATION_METHOD_BINARY, link.Comm.CommunicationMethod);
-            Assert.True(link.Comm.Test(0));
-            link.Comm.CloseSockBinary();
-            link.WaitState(CONNECTION_STATE.CONNECTION_STATE_NONE);
+            // a close straight after the connect, before the receive task may have started, and
+            // connects straight after each close keep their own socket
+            for (int i = 0; i < 10; i++)
+            {
+                link.Binary();
+                link.Comm.CloseSockBinary();
+                link.Binary();
+                Assert.Equal(COMMUNICATION_METHOD.E_COMMUNICATION_METHOD_BINARY, link.Comm.CommunicationMethod);
+                Assert.True(link.Comm.Test(0));
+                link.Comm.CloseSockBinary();
+                Assert.Equal(CONNECTION_STATE.CONNECTION_STATE_NONE, link.Comm.ConnectionState);
+            }
 
             string connected = null;
             link.Comm.ConnectedEvent += (s, m) => connected = m;

@@ -985,6 +985,11 @@ namespace Communication
 								OnMessage(String.Format("\tDETECT ERROR : {0}", exc.Message));
 							}
 						}
+						else
+						{
+							// A cancelled login ends like a refused one, in the catch below.
+							throw;
+						}
 					}
 
 				}
@@ -1907,8 +1912,9 @@ namespace Communication
 			// the loop end normally and the continuation release the socket.
 			this.SockReceiveTask = Task<SockReceiveTaskResult>.Factory.StartNew(SockReceive, arg);
 
-			// 後処理
-			this.SockReceiveTask.ContinueWith( (Task<SockReceiveTaskResult> t) =>
+			// 後処理: SockReceiveTask becomes the continuation, so that a close that waits for it
+			// returns only after the old link's clean-up is done.
+			this.SockReceiveTask = this.SockReceiveTask.ContinueWith( (Task<SockReceiveTaskResult> t) =>
 				{
 					// Whenever the receive loop ends, through a cancel or a socket error, the
 					// state returns to NONE here. For TCP, this is where a close completes.
@@ -1926,6 +1932,7 @@ namespace Communication
 
 					this.cancelSockReceiveSource.Dispose();
 					this.cancelSockReceiveSource = null;
+					return t.Result;
 				} );
 		}
 
