@@ -29,7 +29,7 @@ public class DialogTests
     }
 
     [Fact]
-    public void SettingDialogSearchFillsHostAndPortAndOkReplacesTheSettings()
+    public void SettingDialogSearchFillsHostAndPortOkReplacesTheSettingsAndCancelKeepsThem()
     {
         using (var link = new Link())
         {
@@ -56,10 +56,15 @@ public class DialogTests
                 Assert.Equal(Link.AsciiPort, link.Comm.TcpPort);
                 Assert.Equal("operator", Saved(link).UserName);
 
-                using (Ui.OnForm<SettingForm>(f => Ui.Click(f, "btnCancel")))
+                using (Ui.OnForm<SettingForm>(f =>
+                {
+                    Ui.Find<TextBox>(f, "txtBHost").Text = "ignored.host";
+                    Ui.Click(f, "btnCancel");
+                }))
                 {
                     Assert.Equal(DialogResult.Cancel, link.Comm.ShowSettingDialog());
                 }
+                Assert.Equal("127.0.0.1", link.Comm.Host);
             });
         }
     }
@@ -130,8 +135,8 @@ public class DialogTests
                     link.Monitor.OldFormatSearchReply = true;
                     md = link.Comm.ShowSelectMonitorForm(owner, link.Comm.SearchMonitor(owner, 0, "", false));
                     Assert.False(md.IsnewVerData);
-                    Assert.StartsWith("P55-43B", md.ModelName);
-                    Assert.StartsWith("SN0001234", md.SerialNumber);
+                    Assert.Equal("P55-43B\r", md.ModelName);
+                    Assert.Equal("SN0001234\r", md.SerialNumber);
 
                     link.Monitor.OldFormatSearchReply = false;
                     Assert.Null(link.Comm.SearchMonitor(owner, 2, "", false));

@@ -15,7 +15,7 @@ namespace Communication
         public SettingForm(CommunicationSetting ct)
         {
             InitializeComponent();
-            _cmtst = ct;
+            _cmtst = (CommunicationSetting)ct.Clone();
         }
         private void SettingForm_Load(object sender, EventArgs e)
         {

@@ -103,15 +103,15 @@ namespace Communication
 
                 senddata = Encoding.GetEncoding("ASCII").GetBytes(command + "\r\n");
                 ns.Write(senddata, 0, senddata.Length);
-                // The reply is collected only from what has arrived within 100 ms, and each read
-                // appends all 1024 bytes, zero padding included.
+                // The reply is collected only from what has arrived within 100 ms; each read
+                // appends only the bytes that it received.
                 System.Threading.Thread.Sleep(100);
 
                 while(ns.DataAvailable)
                 {
                     senddata = new byte[1024];
-                    ns.Read(senddata, 0, senddata.Length);
-                    returndata += Encoding.GetEncoding("ASCII").GetString(senddata);
+                    int nRead = ns.Read(senddata, 0, senddata.Length);
+                    returndata += Encoding.GetEncoding("ASCII").GetString(senddata, 0, nRead);
                 }
 
                 // Strips " NNN" three-digit codes followed by CRLF from the reply.
