@@ -37,8 +37,6 @@ public class BatchTests
         link.Comm.SendBianryCommand(lines);
         Assert.True(done.WaitOne(60000), "no CommandSendEnd");
         link.Comm.CommandSendEndEvent -= h;
-        // the list's task is cleared just after CommandSendEnd is raised
-        Thread.Sleep(200);
         return end;
     }
 
@@ -92,7 +90,7 @@ public class BatchTests
             Directory.CreateDirectory(sub);
             File.WriteAllBytes(Path.Combine(sub, "eep-in.bin"), new byte[] { 0xDE, 0xAD, 0xBE, 0xEF });
             File.WriteAllText(Path.Combine(link.Folder, "main.txt"),
-                "/* first script:\n   runs the second */\nECHO main started\n// a line comment\nBATCH sub/../sub/second.txt\nECHO main done\n");
+                "/* first script:\n   runs the second */\nECHO main started\n// a line comment\n    // an indented note\nBATCH sub/../sub/second.txt\nECHO main done\n");
             File.WriteAllText(Path.Combine(sub, "second.txt"),
                 "GETSYSLOG log.bin\nGETEEPROM ./eep-out.bin\nSETEEPROM eep-in.bin\nCLEARSYSLOG\n");
 
@@ -105,6 +103,12 @@ public class BatchTests
             Assert.Equal(new byte[] { 0xDE, 0xAD, 0xBE, 0xEF }, link.Monitor.MainEeprom.Take(4));
             Assert.Equal(eep.Skip(4), link.Monitor.MainEeprom.Skip(4));
             Assert.Empty(link.Monitor.SysLog);
+
+            // a missing script, or a script with a failing line, fails its BATCH line
+            File.WriteAllText(Path.Combine(sub, "bad.txt"), "ECHO bad started\nFOO 1\nECHO bad done\n");
+            Assert.Contains("missing.txt", Run(link, "BATCH " + Path.Combine(sub, "missing.txt"), "ECHO after missing"));
+            Assert.Contains("bad.txt", Run(link, "BATCH " + Path.Combine(sub, "bad.txt"), "ECHO after bad"));
+            Assert.DoesNotContain(link.Messages, m => m.StartsWith("after") || m == "bad done");
         }
     }
 

@@ -1526,6 +1526,11 @@ namespace Communication
 						// thread, so CommandSendEnd and the messages arrive off the UI thread.
 						this.SendBinaryCmdTask.ContinueWith( (Task<SendBinaryCmdTaskResult> t) =>
 							{
+								// Clearing these allows the next command list, also one sent from
+								// CommandSendEnd, and turns off the cancel checks in the command methods.
+								this.SendBinaryCmdTask = null;
+								this.cancelSendBinaryCmdTaskSouce = null;
+
 								if (t.IsCanceled)
 								{
 									// メッセージ表示
@@ -1547,13 +1552,6 @@ namespace Communication
 									// 異常終了
 									OnCommandSendEnd(t.Result.strMsg);
 								}
-
-
-								// Clearing these allows the next command list and turns off the
-								// cancel checks in the command methods.
-								this.SendBinaryCmdTask = null;
-								this.cancelSendBinaryCmdTaskSouce = null;
-
 							});
 					}
 					else
@@ -2401,6 +2399,7 @@ namespace Communication
 			catch (System.Exception exc)
 			{
 				OnMessage(exc.Message);
+				bRtn = false;
 			}
 
 			return bRtn;
@@ -3528,12 +3527,11 @@ namespace Communication
 			//　行の解析
 			bool bRtn = true;
 
+			// 前後のスペースを削除: a line that is empty once trimmed is skipped
+			strLine = strLine.Trim();
+
 			if( strLine.Length > 0)
 			{
-				// 前後のスペースを削除
-				strLine = strLine.Trim();
-
-
 				// コメント部分の削除
 				strLine = System.Text.RegularExpressions.Regex.Replace(strLine, "/\\*[\\s\\S]*?\\*/|//.*", "");
 
