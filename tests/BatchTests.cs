@@ -46,7 +46,7 @@ public class BatchTests
         using (var link = new Link())
         {
             link.Binary();
-            Assert.Equal("Success", Run(link, "TEST 1", "ECHO hello batch"));
+            Assert.Equal("Success", Run(link, "TEST 1", "ECHO hello batch", "ECHO", "    // a note"));
             link.WaitMessage(m => m == "hello batch");
             link.WaitMessage(m => m == "\tPASS");
 
@@ -55,6 +55,8 @@ public class BatchTests
             link.WaitMessage(m => m.Contains("Data=\nFOO 1"));
             Assert.DoesNotContain((byte)11, link.Monitor.Received);
             Assert.Contains("WAIT", Run(link, "WAIT"));
+            // a line that throws ends its list, and the next list runs
+            Assert.Contains("Could not find", Run(link, "EEPMAP APL 0 " + Path.Combine(link.Folder, "no-such", "map.csv")));
 
             string refused = null;
             var refusedAt = new ManualResetEvent(false);

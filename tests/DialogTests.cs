@@ -65,6 +65,15 @@ public class DialogTests
                     Assert.Equal(DialogResult.Cancel, link.Comm.ShowSettingDialog());
                 }
                 Assert.Equal("127.0.0.1", link.Comm.Host);
+
+                // the saved baud rate is the one shown, and OK keeps it
+                File.WriteAllText(link.SettingsPath, "<CommunicationSetting><Baudrate>19200</Baudrate></CommunicationSetting>");
+                link.Comm = new Communications(link.SettingsPath);
+                using (Ui.OnForm<SettingForm>(f => Ui.Click(f, "btnOK")))
+                {
+                    Assert.Equal(DialogResult.OK, link.Comm.ShowSettingDialog());
+                }
+                Assert.Equal(19200u, link.Comm.Baudrate);
             });
         }
     }
@@ -139,6 +148,12 @@ public class DialogTests
                     Assert.Equal("SN0001234\r", md.SerialNumber);
 
                     link.Monitor.OldFormatSearchReply = false;
+                    // a second monitor that answers later is listed too
+                    link.Monitor.LateMonitorDelay = 300;
+                    MonitorList both = link.Comm.SearchMonitor(owner, 0, "", false);
+                    Assert.Equal(new[] { Link.AsciiPort.ToString(), (Link.AsciiPort + 1).ToString() },
+                        Ui.Find<ListView>(both, "lvMonitors").Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+                    link.Monitor.LateMonitorDelay = 0;
                     Assert.Null(link.Comm.SearchMonitor(owner, 2, "", false));
                     Assert.Equal("No Monitors Found.", shown);
                     shown = null;

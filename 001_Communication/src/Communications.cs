@@ -981,8 +981,8 @@ namespace Communication
 
 								eRet = CONNECTION_ERROR_STATE.CONNECTION_ERROR_PORT;
 
-								errorMsg = exc.Message;
-								OnMessage(String.Format("\tDETECT ERROR : {0}", exc.Message));
+								errorMsg = exc2.Message;
+								OnMessage(String.Format("\tDETECT ERROR : {0}", exc2.Message));
 							}
 						}
 						else
@@ -1378,6 +1378,10 @@ namespace Communication
                                 this.objStream = null;
                             }
 
+                            if (this.objSck != null)
+                            {
+                                this.objSck.Close();
+                            }
                             this.objSck = null;
 
                             if (this.sp.IsOpen)
@@ -1470,6 +1474,7 @@ namespace Communication
                                     this.objStream = null;
                                 }
 
+                                this.objSck.Close();
                                 this.objSck = null;
                             }
                             else
@@ -1539,6 +1544,12 @@ namespace Communication
 									// キャンセル終了
 									OnCommandSendEnd(Resources.CANCELLED);
 								}
+								else if (t.IsFaulted)
+								{
+									// A line that throws ends the list with its exception's message.
+									OnMessage(t.Exception.InnerException.Message);
+									OnCommandSendEnd(t.Exception.InnerException.Message);
+								}
 								else if (t.Result.bResult == true)
 								{
 									// 通常終了
@@ -1559,6 +1570,11 @@ namespace Communication
 						OnMessage(Resources.ERROR_COMM_METHOD);
 						OnCommandSendEnd(Resources.ERROR_COMM_METHOD);
 					}
+				}
+				else
+				{
+					OnMessage(Resources.ERROR_COMM_METHOD);
+					OnCommandSendEnd(Resources.ERROR_COMM_METHOD);
 				}
 			}
 			else
@@ -2220,8 +2236,9 @@ namespace Communication
 		/// <returns>正常終了：true/異常終了：false</returns>
 		private bool ExecBatchEcho(string strBatch)
 		{
-			// Drops the five characters "ECHO " and shows the rest unchanged.
-			OnMessage(strBatch.Substring(5));
+			// Drops the five characters "ECHO " and shows the rest unchanged; ECHO alone shows an
+			// empty line.
+			OnMessage(strBatch.Length > 5 ? strBatch.Substring(5) : "");
 
 			return true;
 		}
@@ -2328,8 +2345,12 @@ namespace Communication
 		{
 			bool bRtn = true;
 
-			// Everything after "BATCH " is taken as the path, spaces included.
-			string strPath = strBatch.Substring(6);
+			// Everything after "BATCH " is taken as the path, spaces included; BATCH alone gives
+			// an empty path, which fails below.
+			string strPath = strBatch.Length > 6 ? strBatch.Substring(6) : "";
+
+			// The caller's base folder, restored when this script ends.
+			string strCallerScriptPath = _strCurrentScriptPath;
 
 			try
 			{
@@ -2401,6 +2422,8 @@ namespace Communication
 				OnMessage(exc.Message);
 				bRtn = false;
 			}
+
+			_strCurrentScriptPath = strCallerScriptPath;
 
 			return bRtn;
 		}
@@ -2793,6 +2816,11 @@ namespace Communication
 
 				// The device check uses a fixed 60 s timeout.
 				bRtn = I2cDevChkCommand(bPort, 60000);
+			}
+			else
+			{
+				OnMessage(String.Format(Resources.ON_ERROR_FORMAT, strBatch));
+				bRtn = false;
 			}
 
 			return bRtn;
@@ -3461,8 +3489,9 @@ namespace Communication
 					List<byte> lstEepData = new List<byte>(File.ReadAllBytes(strPath));
 
 					// The file must fit within the size reported by START_SET_EEP. If it is
-					// larger, no data is written.
-					if (StartSetEep(0, out nEepDataSize, true) == true
+					// larger, no data is written, and the set mode is ended below.
+					bool bStarted = StartSetEep(0, out nEepDataSize, true);
+					if (bStarted == true
 						&& lstEepData.Count() <= nEepDataSize)
 					{
 						bool bWriteResult = true;
@@ -3507,6 +3536,11 @@ namespace Communication
 						}
 
 					}
+					else if (bStarted == true)
+					{
+						OnMessage(String.Format(Resources.ON_ERROR_FORMAT, strBatch));
+						this.EndSetEep(0, true);
+					}
 				}
 				catch (System.Exception exc)
 				{
@@ -3527,14 +3561,11 @@ namespace Communication
 			//　行の解析
 			bool bRtn = true;
 
-			// 前後のスペースを削除: a line that is empty once trimmed is skipped
-			strLine = strLine.Trim();
+			// コメント部分と前後のスペースを削除: a line that is empty after them is skipped
+			strLine = System.Text.RegularExpressions.Regex.Replace(strLine, "/\\*[\\s\\S]*?\\*/|//.*", "").Trim();
 
 			if( strLine.Length > 0)
 			{
-				// コメント部分の削除
-				strLine = System.Text.RegularExpressions.Regex.Replace(strLine, "/\\*[\\s\\S]*?\\*/|//.*", "");
-
 				bool bComplete = false;
 
 				// 該当するコマンドを実行

@@ -109,8 +109,8 @@ namespace Communication
             // A new token source per call; calling again before the previous search ends replaces
             // the source, so cancelSearch then reaches only the newest search.
             this.cancelSearchTaskSouce = new CancellationTokenSource();
-            // The token only stops the task before it starts; a running executeSearch never checks
-            // it, so cancellation mid-search still ends as a normal result.
+            // The token stops the task before it starts, and a running executeSearch checks it
+            // while it waits for replies, so a cancel ends the search as cancelled.
             SearchTask = Task<SearchTaskResult>.Factory.StartNew(new Func<SearchTaskResult>(executeSearch), cancelSearchTaskSouce.Token);
 
             // The continuation runs on a pool thread, so event handlers that touch Windows Forms
@@ -175,10 +175,12 @@ namespace Communication
 
                 Trace.WriteLine("Waiting for receive packet.");
                 // Polls up to 50 times at 100 ms, so the first reply is awaited for at most about
-                // 5 seconds; replies arriving after the queue is drained are never read.
-                for (int i = 0; i < 50; i++)
+                // 5 seconds; the replies of other monitors are read until that window ends.
+                int nPoll;
+                for (nPoll = 0; nPoll < 50; nPoll++)
                 {
                     Thread.Sleep(100);
+                    cancelSearchTaskSouce.Token.ThrowIfCancellationRequested();
                     if (client.Available > 0)
                     {
                         break;
@@ -186,8 +188,7 @@ namespace Communication
                 }
 
                 IPEndPoint RemoteIpEndPoint = null;
-                // Drains only what is already queued; a reply still in flight when Available
-                // reaches 0 is lost.
+                // Drains what is queued, then waits the rest of the window for later replies.
                 while (client.Available > 0)
                 {
                     // make data set for info
@@ -206,15 +207,14 @@ namespace Communication
 
                     Byte[] receiveBytes = client.Receive(ref RemoteIpEndPoint);
                     // The first two bytes are the TCP port in big-endian order, swapped for the
-                    // little-endian BitConverter. Example: 0x27 0x18 gives 10008. Values above
-                    // 32767 come out negative in the Int16.
+                    // little-endian BitConverter. Example: 0x27 0x18 gives 10008.
                     if (receiveBytes.Length >= 2)
                     {
                         Byte[] packet_Size = new Byte[2];
                         packet_Size[0] = receiveBytes[1];
                         packet_Size[1] = receiveBytes[0];
 
-                        data.PortId = System.BitConverter.ToInt16(packet_Size, 0);
+                        data.PortId = System.BitConverter.ToUInt16(packet_Size, 0);
                     }
 
                     // A third byte marks the reply as the newer format; a two-byte reply keeps
@@ -313,6 +313,12 @@ namespace Communication
                             }
                         }
                     }
+
+                    while (client.Available == 0 && ++nPoll < 50)
+                    {
+                        Thread.Sleep(100);
+                        cancelSearchTaskSouce.Token.ThrowIfCancellationRequested();
+                    }
                 }
                 // Closed here so the UDP socket is released before the slower TCP queries; setting
                 // null keeps the finally block from closing it twice.
@@ -358,7 +364,7 @@ namespace Communication
                 }
                 tr.bResult = true;
             }
-            catch (Exception ex)
+            catch (Exception ex) when (!(ex is OperationCanceledException))
             {
                 tr.bResult = false;
                 tr.strMsg = ex.Message;
@@ -382,7 +388,7 @@ namespace Communication
     // result data
     public class MonitorData
     {
-        public Int16 PortId;
+        public UInt16 PortId;
         public Byte bDataVersion;
         public bool IsnewVerData;
         public bool IsAuthEn;

@@ -33,7 +33,15 @@ namespace Communication
             cmbBBaud.Items.Add(new baud_rate(9600));
             cmbBBaud.Items.Add(new baud_rate(19200));
             cmbBBaud.Items.Add(new baud_rate(38400));
-            cmbBBaud.SelectedIndex = 0;
+            int nBaudIndex = 0;
+            for (int i = 0; i < cmbBBaud.Items.Count; i++)
+            {
+                if (((baud_rate)cmbBBaud.Items[i]).Baudrate == _cmtst.Baudrate)
+                {
+                    nBaudIndex = i;
+                }
+            }
+            cmbBBaud.SelectedIndex = nBaudIndex;
 
             string[] portlist = SerialPort.GetPortNames();
             this.cmbBPort.Items.Clear();

@@ -29,10 +29,10 @@ namespace Communication
                 byte[] data = new byte[1024];
 
                 // A single Read is expected to hold the whole prompt; a prompt split across
-                // packets fails the check and throws.
-                ns.Read(data, 0, data.Length);
+                // packets fails the check and throws. Each check reads only the bytes received.
+                int nRead = ns.Read(data, 0, data.Length);
 
-                if (Encoding.GetEncoding("ASCII").GetString(data).Contains("Login:"))
+                if (Encoding.GetEncoding("ASCII").GetString(data, 0, nRead).Contains("Login:"))
                 {
                     byte[] usernameBytes = Encoding.GetEncoding("ASCII").GetBytes(username + "\r\n");
 
@@ -44,11 +44,9 @@ namespace Communication
                     throw e;
                 }
 
-                // The buffer is reused without clearing, so text left from an earlier, longer read
-                // can still match the Contains check.
-                ns.Read(data, 0, data.Length);
+                nRead = ns.Read(data, 0, data.Length);
 
-                if (Encoding.GetEncoding("ASCII").GetString(data).Contains("Password:"))
+                if (Encoding.GetEncoding("ASCII").GetString(data, 0, nRead).Contains("Password:"))
                 {
                     byte[] passwordBytes = Encoding.GetEncoding("ASCII").GetBytes(password + "\r\n");
                     ns.Write(passwordBytes, 0, passwordBytes.Length);
@@ -59,9 +57,9 @@ namespace Communication
                     throw e;
                 }
 
-                ns.Read(data, 0, data.Length);
+                nRead = ns.Read(data, 0, data.Length);
 
-                if (Encoding.GetEncoding("ASCII").GetString(data).Contains("OK"))
+                if (Encoding.GetEncoding("ASCII").GetString(data, 0, nRead).Contains("OK"))
                 {
                     return;
                 }

@@ -2036,8 +2036,8 @@ internal unsafe partial class Module1
                         {
                             // The byte offset is taken from the pointers as they stood before this
                             // reallocation, since the first attempt threw before changing begin or
-                            // end.
-                            IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4u + 8u)));
+                            // end. The buffer grows by the same four slots as the recorded size.
+                            IntPtr grown = Marshal.ReAllocHGlobal(new IntPtr(begin), new IntPtr((int)(*__pexit_list_size * 4u + 16u)));
                             end = (delegate*<void>*)((byte*)grown.ToPointer() + ((byte*)end - (byte*)begin));
                             begin = (delegate*<void>*)grown.ToPointer();
                             *__pexit_list_size = *__pexit_list_size + 4u;

@@ -32,6 +32,8 @@ namespace StandIn
         public bool OldFormatSearchReply = false;
         public bool SupportOption = true;
         public byte SearchDataVersion = 1;
+        /// <summary>When above 0, a second monitor (ASCII port one above) answers the probe this many ms later.</summary>
+        public int LateMonitorDelay = 0;
 
         // ASCII state: plain keys ("XXXX????" reads, "XXXXvalue" writes), also used by extended lines.
         public readonly Dictionary<string, string> Values = new Dictionary<string, string>
@@ -222,6 +224,13 @@ namespace StandIn
                     }
                 }
                 udp.Send(reply.ToArray(), reply.Count, from);
+                if (LateMonitorDelay > 0)
+                {
+                    Thread.Sleep(LateMonitorDelay);
+                    reply[0] = (byte)((AsciiPort + 1) >> 8);
+                    reply[1] = (byte)(AsciiPort + 1);
+                    udp.Send(reply.ToArray(), reply.Count, from);
+                }
             }
         }
         #endregion
