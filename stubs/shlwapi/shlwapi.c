@@ -1,7 +1,7 @@
 /*
  * Stand-in for shlwapi.dll, the Windows library whose PathCombine and PathIsRelative the
  * Communication library calls (BATCH, GETSYSLOG, GETEEPROM, SETEEPROM). Built as libshlwapi.so by
- * 001_Communication's build and placed beside the assemblies, where Mono finds it for
+ * the Communication project's build and placed beside the assemblies, where Mono finds it for
  * [DllImport("shlwapi.dll")]. It does the real path work on this platform: '/' and '\' both
  * separate, results use '/'.
  */
