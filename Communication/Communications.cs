@@ -831,7 +831,7 @@ namespace Communication
 				try
 				{
 					// Binary uses TcpPortForBin, a port separate from the ASCII TcpPort.
-					this.objSck.Connect(_cmcst.HostName, (int)_cmcst.TcpPortForBin);
+					this.objSck.Connect(_cmcst.HostName, _cmcst.TcpPortForBin);
 					this.objStream = objSck.GetStream();
 
 					StartSockReceiveTask(COMMUNICATION_METHOD.E_COMMUNICATION_METHOD_BINARY);
@@ -912,7 +912,7 @@ namespace Communication
 					// NoDelay keeps short command lines from being held back to be combined with
 					// later writes.
 					this.objSck.NoDelay = true;
-					this.objSck.Connect(_cmcst.HostName, (int)_cmcst.TcpPort);
+					this.objSck.Connect(_cmcst.HostName, _cmcst.TcpPort);
 					this.objStream = objSck.GetStream();
 
 					try
@@ -949,7 +949,7 @@ namespace Communication
 						{
 							this.objSck = new System.Net.Sockets.TcpClient();
 							this.objSck.NoDelay = true;
-							this.objSck.Connect(_cmcst.HostName, (int)_cmcst.TcpPort);
+							this.objSck.Connect(_cmcst.HostName, _cmcst.TcpPort);
 							this.objStream = objSck.GetStream();
 
 							try
@@ -1655,7 +1655,7 @@ namespace Communication
 					{
 						generalSockControl gcontrol = new generalSockControl();
 						this.objSck.NoDelay = true;
-						this.objSck.Connect(argWork.ct.HostName, (int)argWork.ct.TcpPort);
+						this.objSck.Connect(argWork.ct.HostName, argWork.ct.TcpPort);
 						this.objStream = objSck.GetStream();
 
 						this.cancelConnectionSouce.Token.ThrowIfCancellationRequested();
@@ -1677,7 +1677,7 @@ namespace Communication
 					// バイナリ通信
 					try
 					{
-						this.objSck.Connect(argWork.ct.HostName, (int)argWork.ct.TcpPortForBin);
+						this.objSck.Connect(argWork.ct.HostName, argWork.ct.TcpPortForBin);
 
 
 						this.cancelConnectionSouce.Token.ThrowIfCancellationRequested();
@@ -2716,7 +2716,7 @@ namespace Communication
 			{
 				arrayBatch[1] = arrayBatch[1].Replace("http://", "");
 
-				return SendStartNetUpdate(arrayBatch[1], 0); ;
+				return SendStartNetUpdate(arrayBatch[1], 0);
 			}
 			else
 			{
@@ -2802,11 +2802,11 @@ namespace Communication
 
 				if (arrayBatch[1].Equals("PORT1", StringComparison.OrdinalIgnoreCase))
 				{
-					bPort = (byte)1;
+					bPort = 1;
 				}
 				else if (arrayBatch[1].Equals("PORT2", StringComparison.OrdinalIgnoreCase))
 				{
-					bPort = (byte)2;
+					bPort = 2;
 				}
 				else
 				{
@@ -2844,11 +2844,11 @@ namespace Communication
 
 				if (arrayBatch[1].Equals("PORT1", StringComparison.OrdinalIgnoreCase))
 				{
-					bPort = (byte)1;
+					bPort = 1;
 				}
 				else if (arrayBatch[1].Equals("PORT2", StringComparison.OrdinalIgnoreCase))
 				{
-					bPort = (byte)2;
+					bPort = 2;
 				}
 				else
 				{
@@ -2919,11 +2919,11 @@ namespace Communication
 
 				if (arrayBatch[1].Equals("PORT1", StringComparison.OrdinalIgnoreCase))
 				{
-					bPort = (byte)1;
+					bPort = 1;
 				}
 				else if (arrayBatch[1].Equals("PORT2", StringComparison.OrdinalIgnoreCase))
 				{
-					bPort = (byte)2;
+					bPort = 2;
 				}
 				else
 				{
@@ -4323,13 +4323,13 @@ namespace Communication
 				data.InsertRange(data.Count, BitConverter.GetBytes(WriteMac));
 				//8Byte目をRemoveしても不定値が返ってくため、6byteで対応
 				data.RemoveRange(data.Count - 2, 2);
-				data.Add((byte)1);
+				data.Add(1);
 				data.Reverse();
 			}
 			else
 			{
 				// A read sends only the flag byte 0.
-				data.Add((byte)0);
+				data.Add(0);
 			}
 
 			if (tmo == 0)
@@ -6472,7 +6472,7 @@ namespace Communication
 				// バッチコマンド応答
 
 				Encoding enc = Encoding.GetEncoding("Shift_JIS");
-				string strMsg = enc.GetString(data.abData, 0, (int)data.nDataLen);
+				string strMsg = enc.GetString(data.abData, 0, data.nDataLen);
 
 				OnMessage(strMsg);
 			}

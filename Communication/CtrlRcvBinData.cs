@@ -258,7 +258,7 @@ namespace Communication
                         break;
                     case E_RCV_STATE.E_RCV_CMD:
                         //コマンド取得
-                        m_nCmdNo = (UInt16)bData;
+                        m_nCmdNo = bData;
                         eRcvState = E_RCV_STATE.E_RCV_LEN;
 
                         m_nRceivingLen = 0;

@@ -20,9 +20,7 @@ namespace FirmUpdater
 		/// <exception cref="ArgumentNullException"><paramref name="process" /> が <c>null</c>.</exception>
 		public static object SafelyOperated(Control context, Delegate process)
 		{
-			// The explicit null array cast picks the params overload with no arguments rather than
-			// one null argument.
-			return SafelyOperated(context, process, (object[])null);
+			return SafelyOperated(context, process, null);
 		}
 
 
