@@ -626,9 +626,9 @@ namespace Communication
 
 		public string createAsciiMessageEx(string id, string resp, string proc, string cmd, string param)
 		{
-			AsciiExtCmdData asciiAutoCmdData = new AsciiExtCmdData(id, resp, proc, cmd, param);
+			AsciiExtCmdData asciiExtCmdData = new AsciiExtCmdData(id, resp, proc, cmd, param);
 
-			return asciiAutoCmdData.getSendData();
+			return asciiExtCmdData.getSendData();
 		}
 
 
@@ -641,9 +641,9 @@ namespace Communication
 				// コミュニケーションメソッドチェック
 				if (this.eComMethod == COMMUNICATION_METHOD.E_COMMUNICATION_METHOD_ASCII)
 				{
-					AsciiExtCmdData asciiAutoCmdData = new AsciiExtCmdData(id, resp, proc, cmd, param);
+					AsciiExtCmdData asciiExtCmdData = new AsciiExtCmdData(id, resp, proc, cmd, param);
 
-					string strWorkData = asciiAutoCmdData.getSendData();
+					string strWorkData = asciiExtCmdData.getSendData();
 
 					if (this._cmcst.CanUseTcp == true)
 					{
@@ -3270,19 +3270,19 @@ namespace Communication
 						// and 452 bytes at offsets 0, 1024 and 2048.
 						while (nSysLogSize > 0)
 						{
-							UInt16 bReadSize = 0;
+							UInt16 nReadSize = 0;
 
 							if (nSysLogSize > 1024)
 							{
-								bReadSize = 1024;
+								nReadSize = 1024;
 							}
 							else
 							{
-								bReadSize = nSysLogSize;
+								nReadSize = nSysLogSize;
 							}
 
 							byte[] bReadDat;
-							if (this.ReadSysLogData(0, nSysLogOffset, bReadSize, out bReadDat, true) == true)
+							if (this.ReadSysLogData(0, nSysLogOffset, nReadSize, out bReadDat, true) == true)
 							{
 								// The offset always equals the number of bytes collected so far,
 								// so this insert appends.
@@ -3294,8 +3294,8 @@ namespace Communication
 								break;
 							}
 
-							nSysLogOffset += bReadSize;
-							nSysLogSize -= bReadSize;
+							nSysLogOffset += nReadSize;
+							nSysLogSize -= nReadSize;
 						}
 
 						// END_GET_LOG is sent whether or not every chunk arrived. The file is
@@ -3389,19 +3389,19 @@ namespace Communication
 						// ReadEepRomData refuses anything larger.
 						while (nEepDataSize > 0)
 						{
-							UInt16 bReadSize = 0;
+							UInt16 nReadSize = 0;
 
 							if (nEepDataSize > 1024)
 							{
-								bReadSize = 1024;
+								nReadSize = 1024;
 							}
 							else
 							{
-								bReadSize = nEepDataSize;
+								nReadSize = nEepDataSize;
 							}
 
 							byte[] bReadDat;
-							if (this.ReadEepRomData(0, nEepDataOffset, bReadSize, out bReadDat, true) == true)
+							if (this.ReadEepRomData(0, nEepDataOffset, nReadSize, out bReadDat, true) == true)
 							{
 								lstEepData.InsertRange(nEepDataOffset, bReadDat);
 							}
@@ -3411,8 +3411,8 @@ namespace Communication
 								break;
 							}
 
-							nEepDataOffset += bReadSize;
-							nEepDataSize -= bReadSize;
+							nEepDataOffset += nReadSize;
+							nEepDataSize -= nReadSize;
 						}
 
 						// END_GET_EEP is sent whether or not every chunk arrived.
@@ -3499,26 +3499,26 @@ namespace Communication
 						// 分割書き込み可能サイズごとに書き込む
 						while (lstEepData.Count() > 0)
 						{
-							UInt16 bReadSize = 0;
+							UInt16 nWriteSize = 0;
 
 							// 1022 bytes is the most WriteEepRomData accepts, because its two-byte
 							// offset makes the payload 1024 bytes. Example: a 3000-byte file goes
 							// as 1022, 1022 and 956 bytes at offsets 0, 1022 and 2044.
 							if (lstEepData.Count() > 1022)
 							{
-								bReadSize = 1022;
+								nWriteSize = 1022;
 							}
 							else
 							{
-								bReadSize = (UInt16)lstEepData.Count();
+								nWriteSize = (UInt16)lstEepData.Count();
 							}
 
-							if (this.WriteEepRomData(0, nEepDataOffset, lstEepData.GetRange(0, bReadSize).ToArray(), true) == true)
+							if (this.WriteEepRomData(0, nEepDataOffset, lstEepData.GetRange(0, nWriteSize).ToArray(), true) == true)
 							{
 								// Written bytes are removed from the front, so GetRange(0, …)
 								// always takes the next chunk.
-								lstEepData.RemoveRange(0, bReadSize);
-								nEepDataOffset += bReadSize;
+								lstEepData.RemoveRange(0, nWriteSize);
+								nEepDataOffset += nWriteSize;
 							}
 							else
 							{

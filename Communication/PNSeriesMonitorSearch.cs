@@ -13,10 +13,10 @@ namespace Communication
     // Proc, Events define
     internal class PNSeriesMonitorSearch
     {
-        #region Constructor
+        #region Constants
         private const int port = 5006;
 
-        #endregion Constructor
+        #endregion Constants
 
         #region Data definition
 
@@ -210,11 +210,11 @@ namespace Communication
                     // little-endian BitConverter. Example: 0x27 0x18 gives 10008.
                     if (receiveBytes.Length >= 2)
                     {
-                        Byte[] packet_Size = new Byte[2];
-                        packet_Size[0] = receiveBytes[1];
-                        packet_Size[1] = receiveBytes[0];
+                        Byte[] portBytes = new Byte[2];
+                        portBytes[0] = receiveBytes[1];
+                        portBytes[1] = receiveBytes[0];
 
-                        data.PortId = System.BitConverter.ToUInt16(packet_Size, 0);
+                        data.PortId = System.BitConverter.ToUInt16(portBytes, 0);
                     }
 
                     // A third byte marks the reply as the newer format; a two-byte reply keeps

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Communication
 {
-    #region "accept task"
+    #region "receive task"
     /// <summary>
     /// Outcome of a socket receive task; bResult defaults to true.
     /// </summary>
