@@ -40,8 +40,7 @@ namespace Communication
                 }
                 else
                 {
-                    System.Exception e = new System.Exception("Login Incorrect");
-                    throw e;
+                    throw new System.Exception("Login Incorrect");
                 }
 
                 nRead = ns.Read(data, 0, data.Length);
@@ -53,8 +52,7 @@ namespace Communication
                 }
                 else
                 {
-                    System.Exception e = new System.Exception("Login Incorrect");
-                    throw e;
+                    throw new System.Exception("Login Incorrect");
                 }
 
                 nRead = ns.Read(data, 0, data.Length);
@@ -65,14 +63,12 @@ namespace Communication
                 }
                 else
                 {
-                    System.Exception e = new System.Exception("Login Incorrect");
-                    throw e;
+                    throw new System.Exception("Login Incorrect");
                 }
             }
             else
             {
-                System.Exception e = new System.Exception("Client not connected.");
-                throw e;
+                throw new System.Exception("Client not connected.");
             }
 
         }
@@ -97,9 +93,7 @@ namespace Communication
                     ns.Read(flushdata, 0, flushdata.Length);
                 }
 
-                byte[] senddata = new byte[1024];
-
-                senddata = Encoding.GetEncoding("ASCII").GetBytes(command + "\r\n");
+                byte[] senddata = Encoding.GetEncoding("ASCII").GetBytes(command + "\r\n");
                 ns.Write(senddata, 0, senddata.Length);
                 // The reply is collected only from what has arrived within 100 ms; each read
                 // appends only the bytes that it received.
@@ -117,8 +111,7 @@ namespace Communication
             }
             else
             {
-                System.Exception e = new System.Exception("Client not connected.");
-                throw e;
+                throw new System.Exception("Client not connected.");
             }
             return returndata;
         }
