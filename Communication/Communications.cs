@@ -1063,7 +1063,7 @@ namespace Communication
 				//データビット：8ビット
 				sp.DataBits = 8;
 				//スプリームボード対策：ボーレートが一定の場合
-				sp.BaudRate = 115200;
+				sp.BaudRate = (int)BAUD_RATE.E_BAUDRATE_115200;
 
 				try
 				{
@@ -1797,7 +1797,7 @@ namespace Communication
 				{
 					// バイナリ通信
 					//スプリームボード対策：ボーレートが一定の場合
-					sp.BaudRate = 115200;
+					sp.BaudRate = (int)BAUD_RATE.E_BAUDRATE_115200;
 
 					try
 					{
