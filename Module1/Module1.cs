@@ -753,12 +753,12 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void LogItemList_RemoveAll(bl* p)
+    internal static void LogItemList_RemoveAll(LogItemList* p)
     {
         // Each node's link to the next node is its first field, and the item starts 8 bytes in.
         // Only the string member of each item needs destruction before the node blocks are freed
         // in one go.
-        for (bl.CNode* node = *(bl.CNode**)At(p, 4); node != null; node = *(bl.CNode**)node)
+        for (LogItemList.CNode* node = *(LogItemList.CNode**)At(p, 4); node != null; node = *(LogItemList.CNode**)node)
         {
             stLogItem* item = (stLogItem*)At(node, 8);
             String_Destruct((ATL.v*)At(item, 12));
@@ -1080,7 +1080,7 @@ internal unsafe partial class Module1
         g_iBrowLogChg = Browser;
     }
 
-    internal static void TextArray_Serialize(cr* p, CArchive* ar)
+    internal static void TextArray_Serialize(TextArray* p, CArchive* ar)
     {
         if ((*(int*)At(ar, 24) & 1) == 0)
         {
@@ -1503,7 +1503,7 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static int TempErrorLogArray_Add(bo* p, stTempErrorLog* newElement)
+    internal static int TempErrorLogArray_Add(TempErrorLogArray* p, stTempErrorLog* newElement)
     {
         // The new element goes at the current count, and the array grows by one before the copy.
         // The returned index is that of the added element.
@@ -1517,7 +1517,7 @@ internal unsafe partial class Module1
         return index;
     }
 
-    internal static void TempErrorLogArray_Serialize(bo* p, CArchive* ar)
+    internal static void TempErrorLogArray_Serialize(TempErrorLogArray* p, CArchive* ar)
     {
         if ((*(int*)At(ar, 24) & 1) == 0)
         {
@@ -1537,7 +1537,7 @@ internal unsafe partial class Module1
     /// Unlike the log-item list, these elements hold no strings, so the node blocks are freed
     /// without a per-node pass.
     /// </summary>
-    internal static void SensorTemp2List_RemoveAll(bm* p)
+    internal static void SensorTemp2List_RemoveAll(SensorTemp2List* p)
     {
         *(int*)At(p, 12) = 0;
         *(int*)At(p, 16) = 0;
@@ -1553,7 +1553,7 @@ internal unsafe partial class Module1
         SerializeBlocks(ar, (byte*)pElements, nCount, 8);
     }
 
-    internal static void SensorTemp1List_RemoveAll(bn* p)
+    internal static void SensorTemp1List_RemoveAll(SensorTemp1List* p)
     {
         *(int*)At(p, 12) = 0;
         *(int*)At(p, 16) = 0;
@@ -1568,7 +1568,7 @@ internal unsafe partial class Module1
         SerializeBlocks(ar, (byte*)pElements, nCount, 4);
     }
 
-    internal static void TempErrorLogArray_SetAtGrow(bo* p, int nIndex, stTempErrorLog* newElement)
+    internal static void TempErrorLogArray_SetAtGrow(TempErrorLogArray* p, int nIndex, stTempErrorLog* newElement)
     {
         if (nIndex < 0)
         {
@@ -1698,7 +1698,7 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static void LanguageSupport_InitializeDefaultAppDomain(b.LanguageSupport* p)
     {
-        GCHandleHolder_SetTarget((fj*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        GCHandleHolder_SetTarget((GCHandleHolder*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         bbf();
     }
 
@@ -1706,7 +1706,7 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static void LanguageSupport_RegisterUnload(b.LanguageSupport* p)
     {
-        GCHandleHolder_SetTarget((fj*)p, "The C++ module failed to load during registration for the unload events.\n");
+        GCHandleHolder_SetTarget((GCHandleHolder*)p, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new EventHandler(OnDomainUnload));
     }
 
@@ -1782,14 +1782,14 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static b.LanguageSupport* LanguageSupport_Construct(b.LanguageSupport* p)
     {
-        GCHandleHolder_Construct((fj*)p);
+        GCHandleHolder_Construct((GCHandleHolder*)p);
         return p;
     }
 
     [SecurityCritical]
     internal static void LanguageSupport_Destruct(b.LanguageSupport* p)
     {
-        GCHandleHolder_Destruct((fj*)p);
+        GCHandleHolder_Destruct((GCHandleHolder*)p);
     }
 
     [SecurityCritical]
@@ -1804,7 +1804,7 @@ internal unsafe partial class Module1
         RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            GCHandleHolder_SetTarget((fj*)p, "The C++ module failed to load.\n");
+            GCHandleHolder_SetTarget((GCHandleHolder*)p, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -1824,7 +1824,7 @@ internal unsafe partial class Module1
             }
             // The message passed here is whatever text the holder last received, so it names the
             // last stage that started before the failure.
-            ThrowModuleLoadException(GCHandleHolder_GetTarget((fj*)p), exception);
+            ThrowModuleLoadException(GCHandleHolder_GetTarget((GCHandleHolder*)p), exception);
         }
         catch
         {
@@ -1832,13 +1832,13 @@ internal unsafe partial class Module1
             {
                 LanguageSupport_Cleanup(p, null);
             }
-            ThrowModuleLoadException(GCHandleHolder_GetTarget((fj*)p), null);
+            ThrowModuleLoadException(GCHandleHolder_GetTarget((GCHandleHolder*)p), null);
         }
     }
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal static fj* GCHandleHolder_Construct(fj* p)
+    internal static GCHandleHolder* GCHandleHolder_Construct(GCHandleHolder* p)
     {
         // The handle starts with a null target; later stages keep replacing the target with a
         // message describing the stage in progress.
@@ -1849,7 +1849,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static void GCHandleHolder_Destruct(fj* p)
+    internal static void GCHandleHolder_Destruct(GCHandleHolder* p)
     {
         // After Free the stored pointer is cleared so that a later SetTarget or GetTarget cannot
         // use a freed handle without notice.
@@ -1860,7 +1860,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static fj* GCHandleHolder_SetTarget(fj* p, string text)
+    internal static GCHandleHolder* GCHandleHolder_SetTarget(GCHandleHolder* p, string text)
     {
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)p));
         handle.Target = text;
@@ -1868,7 +1868,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static string GCHandleHolder_GetTarget(fj* p)
+    internal static string GCHandleHolder_GetTarget(GCHandleHolder* p)
     {
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(void**)p));
         return (string)handle.Target;

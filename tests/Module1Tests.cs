@@ -61,10 +61,10 @@ public unsafe class Module1Tests
         b.LanguageSupport* support = (b.LanguageSupport*)&holder;
         Module1.LanguageSupport_Construct(support);
         Assert.True(holder != null);
-        Assert.Null(Module1.GCHandleHolder_GetTarget((fj*)support));
-        Module1.GCHandleHolder_SetTarget((fj*)support, "stage one");
-        Module1.GCHandleHolder_SetTarget((fj*)support, "stage two");
-        Assert.Equal("stage two", Module1.GCHandleHolder_GetTarget((fj*)support));
+        Assert.Null(Module1.GCHandleHolder_GetTarget((GCHandleHolder*)support));
+        Module1.GCHandleHolder_SetTarget((GCHandleHolder*)support, "stage one");
+        Module1.GCHandleHolder_SetTarget((GCHandleHolder*)support, "stage two");
+        Assert.Equal("stage two", Module1.GCHandleHolder_GetTarget((GCHandleHolder*)support));
         Module1.LanguageSupport_Destruct(support);
         Assert.True(holder == null);
 

@@ -64,9 +64,9 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void atg(CLogListCtrl* p, int nMode);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void atr(cr* p, int nNewSize, int nGrowBy);
+    internal static extern void atr(TextArray* p, int nNewSize, int nGrowBy);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void ban(bo* p, int nNewSize, int nGrowBy);
+    internal static extern void ban(TempErrorLogArray* p, int nNewSize, int nGrowBy);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void ayj(stTempErrorLog* destination, stTempErrorLog* source);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]

@@ -15,9 +15,6 @@ internal struct _s__ThrowInfo { }
 internal struct AFX_CMDHANDLERINFO { }
 internal struct AFX_MODULE_STATE { }
 internal struct AFX_MSGMAP { }
-internal struct bm { }
-internal struct bn { }
-internal struct bo { }
 internal struct CAboutDlg { }
 internal struct CArchive { }
 internal struct CComboBox { }
@@ -51,7 +48,6 @@ internal struct CPlex { }
 internal struct CPoint { }
 internal struct CProgressCtrl { }
 internal struct CProgressDlg { }
-internal struct cr { }
 internal struct CRuntimeClass { }
 internal struct CSetFilterDlg { }
 internal struct CStatic { }
@@ -63,7 +59,7 @@ internal struct CTempLogCtrl { }
 internal struct CWinApp { }
 internal struct CWinThread { }
 internal struct CWnd { }
-internal struct fj { }
+internal struct GCHandleHolder { }
 internal struct HACCEL__ { }
 internal struct HBRUSH__ { }
 internal struct HDC__ { }
@@ -72,6 +68,8 @@ internal struct HINSTANCE__ { }
 internal struct HMENU__ { }
 internal struct HPEN__ { }
 internal struct HWND__ { }
+internal struct SensorTemp1List { }
+internal struct SensorTemp2List { }
 internal struct stLogItem { }
 internal struct stSensorTemp1 { }
 internal struct stSensorTemp2 { }
@@ -81,6 +79,8 @@ internal struct tagMSG { }
 internal struct tagNMHDR { }
 internal struct tagPOINT { }
 internal struct tagRECT { }
+internal struct TempErrorLogArray { }
+internal struct TextArray { }
 internal struct tm { }
 
 internal static class ATL
@@ -90,7 +90,7 @@ internal static class ATL
     internal struct IAtlStringMgr { }
 }
 
-internal struct bl
+internal struct LogItemList
 {
     internal struct CNode { }
 }
