@@ -63,21 +63,21 @@ internal unsafe partial class Module1
 
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static extern bool SimpleString_IsEmpty(ATL.w* text);
+    internal static extern bool SimpleString_IsEmpty(ATL.CSimpleStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Append(ATL.v* text, ATL.w* other);
+    internal static extern ATL.CStringT* String_Append(ATL.CStringT* text, ATL.CSimpleStringT* other);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern int String_Find(ATL.v* text, sbyte ch, int start);
+    internal static extern int String_Find(ATL.CStringT* text, sbyte ch, int start);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Mid(ATL.v* text, ATL.v* result, int first);
+    internal static extern ATL.CStringT* String_Mid(ATL.CStringT* text, ATL.CStringT* result, int first);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Left(ATL.v* text, ATL.v* result, int count);
+    internal static extern ATL.CStringT* String_Left(ATL.CStringT* text, ATL.CStringT* result, int count);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void SimpleString_Concatenate(ATL.w* result, sbyte* first, int firstLength, sbyte* second, int secondLength);
+    internal static extern void SimpleString_Concatenate(ATL.CSimpleStringT* result, sbyte* first, int firstLength, sbyte* second, int secondLength);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Construct(ATL.v* text, ATL.IAtlStringMgr* manager);
+    internal static extern ATL.CStringT* String_Construct(ATL.CStringT* text, ATL.IAtlStringMgr* manager);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.IAtlStringMgr* String_GetManager(ATL.v* text);
+    internal static extern ATL.IAtlStringMgr* String_GetManager(ATL.CStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int Dialog_Create(CDialog* dialog, sbyte* templateName, CWnd* parent);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -99,7 +99,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int OpenClipboard(HWND__* owner);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Construct(ATL.v* text, ATL.v* source);
+    internal static extern ATL.CStringT* String_Construct(ATL.CStringT* text, ATL.CStringT* source);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int Menu_TrackPopupMenu(CMenu* menu, uint flags, int x, int y, CWnd* owner, tagRECT* rect);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -129,7 +129,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int Window_UpdateData(CWnd* window, int saveAndValidate);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void Window_GetWindowText(CWnd* window, ATL.v* text);
+    internal static extern void Window_GetWindowText(CWnd* window, ATL.CStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CWinThread* AfxGetThread();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -141,11 +141,11 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int Window_EnableWindow(CWnd* window, int enable);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte* SimpleString_GetString(ATL.w* text);
+    internal static extern sbyte* SimpleString_GetString(ATL.CSimpleStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int SendMessageA(HWND__* window, uint message, uint wParam, int lParam);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Assign(ATL.v* text, ATL.v* source);
+    internal static extern ATL.CStringT* String_Assign(ATL.CStringT* text, ATL.CStringT* source);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern AFX_MODULE_STATE* AfxGetModuleState();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -159,19 +159,19 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void Static_Destruct(CStatic* label);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Construct(ATL.v* text);
+    internal static extern ATL.CStringT* String_Construct(ATL.CStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void String_Destruct(ATL.v* text);
+    internal static extern void String_Destruct(ATL.CStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void SimpleString_Empty(ATL.w* text);
+    internal static extern void SimpleString_Empty(ATL.CSimpleStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern int SimpleString_GetLength(ATL.w* text);
+    internal static extern int SimpleString_GetLength(ATL.CSimpleStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int StringLength(sbyte* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Assign(ATL.v* text, sbyte* source);
+    internal static extern ATL.CStringT* String_Assign(ATL.CStringT* text, sbyte* source);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Construct(ATL.v* text, sbyte* source);
+    internal static extern ATL.CStringT* String_Construct(ATL.CStringT* text, sbyte* source);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CWnd* Window_Construct(CWnd* window);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -191,17 +191,17 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CRuntimeClass* Dialog_GetThisClass();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte* SimpleString_GetBuffer(ATL.w* text);
+    internal static extern sbyte* SimpleString_GetBuffer(ATL.CSimpleStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Append(ATL.v* text, sbyte* other);
+    internal static extern ATL.CStringT* String_Append(ATL.CStringT* text, sbyte* other);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern int String_Find(ATL.v* text, sbyte* sub, int start);
+    internal static extern int String_Find(ATL.CStringT* text, sbyte* sub, int start);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Trim(ATL.v* text);
+    internal static extern ATL.CStringT* String_Trim(ATL.CStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int atoi(sbyte* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void SimpleString_ReleaseBuffer(ATL.w* text, int newLength);
+    internal static extern void SimpleString_ReleaseBuffer(ATL.CSimpleStringT* text, int newLength);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int PathUnquoteSpacesA(sbyte* path);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -209,7 +209,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CStdioFile* StdioFile_Construct(CStdioFile* file);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern int String_Compare(ATL.v* text, sbyte* other);
+    internal static extern int String_Compare(ATL.CStringT* text, sbyte* other);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern uint Archive_Read(CArchive* ar, void* buffer, uint bytes);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -221,7 +221,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CPlex* Plex_Create(CPlex** head, uint count, uint elementSize);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Assign(ATL.v* text, char* source);
+    internal static extern ATL.CStringT* String_Assign(ATL.CStringT* text, char* source);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern uint Archive_ReadCount(CArchive* ar);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -271,7 +271,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int IDCTRL_SetCommand(void* handle, sbyte* command, sbyte* parameter, HWND__* notifyWindow, uint notifyMessage, int timeout);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Append(ATL.v* text, sbyte ch);
+    internal static extern ATL.CStringT* String_Append(ATL.CStringT* text, sbyte ch);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int _localtime64_s(tm* result, long* time);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -287,19 +287,19 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void* NewArray(uint bytes);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.w* SimpleString_Construct(ATL.w* text, ATL.IAtlStringMgr* manager);
+    internal static extern ATL.CSimpleStringT* SimpleString_Construct(ATL.CSimpleStringT* text, ATL.IAtlStringMgr* manager);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern ATL.IAtlStringMgr* AfxGetStringManager();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void SimpleString_Destruct(ATL.w* text);
+    internal static extern void SimpleString_Destruct(ATL.CSimpleStringT* text);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte* SimpleString_GetBuffer(ATL.w* text, int minLength);
+    internal static extern sbyte* SimpleString_GetBuffer(ATL.CSimpleStringT* text, int minLength);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void AfxThrowMemoryException();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void AfxThrowOleException(int hr);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern int String_CompareNoCase(ATL.v* text, sbyte* other);
+    internal static extern int String_CompareNoCase(ATL.CStringT* text, sbyte* other);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern sbyte* CharNextA(sbyte* current);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -333,7 +333,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CCommandLineInfo* CommandLineInfo_Construct(CCommandLineInfo* info);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* String_Mid(ATL.v* text, ATL.v* result, int first, int count);
+    internal static extern ATL.CStringT* String_Mid(ATL.CStringT* text, ATL.CStringT* result, int first, int count);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int WritePrivateProfileStringA(sbyte* section, sbyte* key, sbyte* value, sbyte* fileName);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -347,13 +347,13 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void Dialog_OnOK(CDialog* dialog);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void DDX_Text(CDataExchange* pDX, int id, ATL.v* value);
+    internal static extern void DDX_Text(CDataExchange* pDX, int id, ATL.CStringT* value);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void DDX_Text(CDataExchange* pDX, int id, uint* value);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void DDX_IPAddress(CDataExchange* pDX, int id, uint* value);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void SerializeStringElements(CArchive* ar, ATL.v* elements, int count);
+    internal static extern void SerializeStringElements(CArchive* ar, ATL.CStringT* elements, int count);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern HDC__* DC_GetSafeHdc(CDC* dc);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -375,7 +375,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CDC* DC_Construct(CDC* dc);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* ListCtrl_GetItemText(CListCtrl* list, ATL.v* result, int item, int subItem);
+    internal static extern ATL.CStringT* ListCtrl_GetItemText(CListCtrl* list, ATL.CStringT* result, int item, int subItem);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern uint ListCtrl_GetItemData(CListCtrl* list, int item);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -385,7 +385,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void Window_OnDestroy(CWnd* window);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void SimpleString_Truncate(ATL.w* text, int length);
+    internal static extern void SimpleString_Truncate(ATL.CSimpleStringT* text, int length);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int _ismbblead(uint ch);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -403,7 +403,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int GdiObject_DeleteObject(CGdiObject* gdiObject);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern int String_LoadString(ATL.v* text, uint id);
+    internal static extern int String_LoadString(ATL.CStringT* text, uint id);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int memcpy_s(void* destination, uint destinationSize, void* source, uint count);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -413,7 +413,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CRuntimeClass* ListCtrl_GetThisClass();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern sbyte SimpleString_GetAt(ATL.w* text, int index);
+    internal static extern sbyte SimpleString_GetAt(ATL.CSimpleStringT* text, int index);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern HINSTANCE__* ShellExecuteA(HWND__* window, sbyte* operation, sbyte* file, sbyte* parameters, sbyte* directory, int showCommand);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -449,7 +449,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern uint WaitForSingleObject(void* handle, uint milliseconds);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern ATL.v* FileDialog_GetPathName(CFileDialog* dialog, ATL.v* result);
+    internal static extern ATL.CStringT* FileDialog_GetPathName(CFileDialog* dialog, ATL.CStringT* result);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int FileDialog_DoModal(CFileDialog* dialog);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -503,7 +503,7 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CRuntimeClass* FrameWnd_GetThisClass();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void StringArray_SetAtGrow(CStringArray* array, int index, ATL.v* value);
+    internal static extern void StringArray_SetAtGrow(CStringArray* array, int index, ATL.CStringT* value);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void StringArray_Destruct(CStringArray* array);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -647,7 +647,7 @@ internal unsafe partial class Module1
     {
         // The combo text and two values are copied into the settings block before it is written
         // out, so the stored settings match what is on screen.
-        Window_GetWindowText((CWnd*)At(p, 712), (ATL.v*)At(p, 680));
+        Window_GetWindowText((CWnd*)At(p, 712), (ATL.CStringT*)At(p, 680));
         *(int*)At(p, 696) = *(int*)At(p, 964);
         *(int*)At(p, 700) = *(int*)At(p, 968);
         arl((CIniManaged*)At(p, 148));
@@ -734,13 +734,13 @@ internal unsafe partial class Module1
     internal static stLogItem* LogItem_Construct(stLogItem* p)
     {
         *(long*)p = 0L;
-        String_Construct((ATL.v*)At(p, 12));
+        String_Construct((ATL.CStringT*)At(p, 12));
         return p;
     }
 
     internal static void LogItem_Destruct(stLogItem* p)
     {
-        String_Destruct((ATL.v*)At(p, 12));
+        String_Destruct((ATL.CStringT*)At(p, 12));
     }
 
     internal static void InfoDispLog_SetValid(CInfoDispLog* p, int bValid)
@@ -748,8 +748,8 @@ internal unsafe partial class Module1
         *(int*)At(p, 652) = bValid;
         if (bValid == 0)
         {
-            SimpleString_Empty((ATL.w*)At(p, 596));
-            SimpleString_Empty((ATL.w*)At(p, 604));
+            SimpleString_Empty((ATL.CSimpleStringT*)At(p, 596));
+            SimpleString_Empty((ATL.CSimpleStringT*)At(p, 604));
         }
     }
 
@@ -761,7 +761,7 @@ internal unsafe partial class Module1
         for (LogItemList.CNode* node = *(LogItemList.CNode**)At(p, 4); node != null; node = *(LogItemList.CNode**)node)
         {
             stLogItem* item = (stLogItem*)At(node, 8);
-            String_Destruct((ATL.v*)At(item, 12));
+            String_Destruct((ATL.CStringT*)At(item, 12));
         }
         *(int*)At(p, 12) = 0;
         *(int*)At(p, 16) = 0;
@@ -935,16 +935,16 @@ internal unsafe partial class Module1
     {
         DDX_IPAddress(pDX, 1009, (uint*)At(p, 148));
         DDX_Text(pDX, 1010, (uint*)At(p, 152));
-        DDX_Text(pDX, 1011, (ATL.v*)At(p, 156));
-        DDX_Text(pDX, 1012, (ATL.v*)At(p, 160));
+        DDX_Text(pDX, 1011, (ATL.CStringT*)At(p, 156));
+        DDX_Text(pDX, 1012, (ATL.CStringT*)At(p, 160));
     }
 
-    internal static void LanSettingDlg_GetSettings(CLanSettingDlg* p, uint* pdwIPAddr, uint* pdwDataPort, ATL.v* strAccount, ATL.v* strPassword)
+    internal static void LanSettingDlg_GetSettings(CLanSettingDlg* p, uint* pdwIPAddr, uint* pdwDataPort, ATL.CStringT* strAccount, ATL.CStringT* strPassword)
     {
         *pdwIPAddr = *(uint*)At(p, 148);
         *pdwDataPort = *(uint*)At(p, 152);
-        String_Assign(strAccount, (ATL.v*)At(p, 156));
-        String_Assign(strPassword, (ATL.v*)At(p, 160));
+        String_Assign(strAccount, (ATL.CStringT*)At(p, 156));
+        String_Assign(strPassword, (ATL.CStringT*)At(p, 160));
     }
 
     internal static void LanSettingDlg_OnOK(CLanSettingDlg* p)
@@ -1093,7 +1093,7 @@ internal unsafe partial class Module1
             // into its buffer, so the buffer and count read below already reflect the new size.
             atr(p, (int)count, -1);
         }
-        SerializeStringElements(ar, *(ATL.v**)At(p, 4), *(int*)At(p, 8));
+        SerializeStringElements(ar, *(ATL.CStringT**)At(p, 4), *(int*)At(p, 8));
     }
 
     internal static CImageList* ListCtrl_SetImageList(CListCtrl* p, CImageList* pImageList, int nImageList)
@@ -1284,13 +1284,13 @@ internal unsafe partial class Module1
         {
             int itemData = SendMessageA(combo, CB_GETITEMDATA, (uint)selection, 0);
             *(int*)At(p, 176) = (int)((uint)itemData >> 1) & 1;
-            Window_GetWindowText((CWnd*)At(p, 180), (ATL.v*)At(p, 168));
+            Window_GetWindowText((CWnd*)At(p, 180), (ATL.CStringT*)At(p, 168));
             byte* names = At(p, 148);
             // The selected row indexes the parallel name array. A row beyond that array's count
             // throws instead of reading past its end.
             if (selection >= 0 && selection < *(int*)At(names, 8))
             {
-                String_Assign((ATL.v*)At(p, 172), (ATL.v*)(*(byte**)At(names, 4) + selection * 4));
+                String_Assign((ATL.CStringT*)At(p, 172), (ATL.CStringT*)(*(byte**)At(names, 4) + selection * 4));
             }
             else
             {
@@ -1344,7 +1344,7 @@ internal unsafe partial class Module1
         *(int*)At(p, 148) = nCount;
         *(int*)At(p, 276) = 0;
         *(int*)At(p, 152) = bCanCancel;
-        String_Assign((ATL.v*)At(p, 156), lpTitle);
+        String_Assign((ATL.CStringT*)At(p, 156), lpTitle);
     }
 
     // Filter dialog
@@ -1446,7 +1446,7 @@ internal unsafe partial class Module1
 
     internal static void TempLogCtrl_SetFolder(CTempLogCtrl* p, sbyte* lpFolder)
     {
-        String_Assign((ATL.v*)At(p, 128), lpFolder);
+        String_Assign((ATL.CStringT*)At(p, 128), lpFolder);
     }
 
     internal static int TempLogCtrl_WriteFirstPart(CTempLogCtrl* p, CStdioFile* file)
@@ -1465,7 +1465,7 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static void BinaryToHex(byte* binBuf, int binSize, ATL.v* strAcii)
+    internal static void BinaryToHex(byte* binBuf, int binSize, ATL.CStringT* strAcii)
     {
         // Two hex digits per byte plus a terminator: 3 input bytes need a 7-byte buffer, for
         // example {0x1F, 0xA0, 0x05} becomes "1fa005".

@@ -85,8 +85,8 @@ internal struct tm { }
 
 internal static class ATL
 {
-    internal struct v { }
-    internal struct w { }
+    internal struct CStringT { }
+    internal struct CSimpleStringT { }
     internal struct IAtlStringMgr { }
 }
 
