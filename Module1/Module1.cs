@@ -22,17 +22,17 @@ internal unsafe partial class Module1
     [FixedAddressValueType]
     internal static int unloadStarted;
     [FixedAddressValueType]
-    internal static b.Progress.State progressState1;
+    internal static CrtImplementationDetails.Progress.State progressState1;
     [FixedAddressValueType]
     internal static bool stateFlag;
     [FixedAddressValueType]
-    internal static b.Progress.State progressState2;
+    internal static CrtImplementationDetails.Progress.State progressState2;
     [FixedAddressValueType]
     internal static int moduleInitialized;
     [FixedAddressValueType]
-    internal static b.Progress.State progressState3;
+    internal static CrtImplementationDetails.Progress.State progressState3;
     [FixedAddressValueType]
-    internal static b.Progress.State progressState4;
+    internal static CrtImplementationDetails.Progress.State progressState4;
     [FixedAddressValueType]
     internal static uint __exit_list_size_app_domain;
     [FixedAddressValueType]
@@ -1610,22 +1610,22 @@ internal unsafe partial class Module1
 
     internal static void ThrowNestedModuleLoadException(Exception innerException, Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage, Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void RegisterModuleUninitializer(EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     [SecuritySafeCritical]
@@ -1677,26 +1677,26 @@ internal unsafe partial class Module1
 
     internal static void ResetProgressState3()
     {
-        progressState3 = b.Progress.State.Uninitialized;
+        progressState3 = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     internal static void ResetProgressState2()
     {
-        progressState2 = b.Progress.State.Uninitialized;
+        progressState2 = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     internal static void ResetProgressState4()
     {
-        progressState4 = b.Progress.State.Uninitialized;
+        progressState4 = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     internal static void ResetProgressState1()
     {
-        progressState1 = b.Progress.State.Uninitialized;
+        progressState1 = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     [SecurityCritical]
-    internal static void LanguageSupport_InitializeDefaultAppDomain(b.LanguageSupport* p)
+    internal static void LanguageSupport_InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* p)
     {
         GCHandleHolder_SetTarget((GCHandleHolder*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         bbf();
@@ -1704,7 +1704,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static void LanguageSupport_RegisterUnload(b.LanguageSupport* p)
+    internal static void LanguageSupport_RegisterUnload(CrtImplementationDetails.LanguageSupport* p)
     {
         GCHandleHolder_SetTarget((GCHandleHolder*)p, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new EventHandler(OnDomainUnload));
@@ -1756,7 +1756,7 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     [SecurityCritical]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-    internal static void LanguageSupport_Cleanup(b.LanguageSupport* p, Exception innerException)
+    internal static void LanguageSupport_Cleanup(CrtImplementationDetails.LanguageSupport* p, Exception innerException)
     {
         try
         {
@@ -1780,14 +1780,14 @@ internal unsafe partial class Module1
     }
 
     [SecurityCritical]
-    internal static b.LanguageSupport* LanguageSupport_Construct(b.LanguageSupport* p)
+    internal static CrtImplementationDetails.LanguageSupport* LanguageSupport_Construct(CrtImplementationDetails.LanguageSupport* p)
     {
         GCHandleHolder_Construct((GCHandleHolder*)p);
         return p;
     }
 
     [SecurityCritical]
-    internal static void LanguageSupport_Destruct(b.LanguageSupport* p)
+    internal static void LanguageSupport_Destruct(CrtImplementationDetails.LanguageSupport* p)
     {
         GCHandleHolder_Destruct((GCHandleHolder*)p);
     }
@@ -1795,7 +1795,7 @@ internal unsafe partial class Module1
     [SecurityCritical]
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [DebuggerStepThrough]
-    internal static void LanguageSupport_Initialize(b.LanguageSupport* p)
+    internal static void LanguageSupport_Initialize(CrtImplementationDetails.LanguageSupport* p)
     {
         bool referenceTaken = false;
         // The increment sits in a finally block of a constrained region so it cannot be cut off by
@@ -2105,7 +2105,7 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [DebuggerStepThrough]

@@ -58,7 +58,7 @@ public unsafe class Module1Tests
     public void HandleHolderKeepsTheLastStageMessageUntilDestroyed()
     {
         void* holder = null;
-        b.LanguageSupport* support = (b.LanguageSupport*)&holder;
+        CrtImplementationDetails.LanguageSupport* support = (CrtImplementationDetails.LanguageSupport*)&holder;
         Module1.LanguageSupport_Construct(support);
         Assert.True(holder != null);
         Assert.Null(Module1.GCHandleHolder_GetTarget((GCHandleHolder*)support));

@@ -95,8 +95,8 @@ internal struct LogItemList
     internal struct CNode { }
 }
 
-// The C++/CLI runtime support classes that Module1 names.
-internal static class b
+// The C++/CLI runtime support classes (its namespace <CrtImplementationDetails>) that Module1 names.
+internal static class CrtImplementationDetails
 {
     internal struct LanguageSupport { }
 
