@@ -1649,9 +1649,10 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization()
     {
-        // Initialisation is needed when either startup path has run but its own flag (alz or amb)
-        // is still clear; the second path also requires native startup to be uninitialised.
-        return bbb() && !alz || bbc() && !amb && __native_startup_state == __enative_startup_state.__uninitialized;
+        // Initialisation is needed when either startup path has run but its own flag
+        // (initializedPerProcess or initializedNative) is still clear; the second path also
+        // requires native startup to be uninitialised.
+        return DefaultDomain_HasPerProcess() && !initializedPerProcess || DefaultDomain_HasNative() && !initializedNative && __native_startup_state == __enative_startup_state.__uninitialized;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1699,7 +1700,7 @@ internal unsafe partial class Module1
     internal static void LanguageSupport_InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* p)
     {
         GCHandleHolder_SetTarget((GCHandleHolder*)p, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        bbf();
+        DefaultDomain_Initialize();
     }
 
     [SecurityCritical]
@@ -1720,16 +1721,17 @@ internal unsafe partial class Module1
     internal static int UninitializeCallback(void* cookie)
     {
         // The app-domain exit callbacks run first, then the flags are cleared. Native CRT shutdown
-        // through _cexit happens only if this module performed native startup (amf).
+        // through _cexit happens only if this module performed native startup
+        // (initializedNativeFromCCTOR).
         _exit_callback();
-        alz = false;
-        if (amf)
+        initializedPerProcess = false;
+        if (initializedNativeFromCCTOR)
         {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            amf = false;
+            initializedNativeFromCCTOR = false;
         }
-        amb = false;
+        initializedNative = false;
         return 0;
     }
 
@@ -1743,12 +1745,12 @@ internal unsafe partial class Module1
         if (moduleInitialized != 0 && Interlocked.Exchange(ref unloadStarted, 1) == 0)
         {
             // The count is decremented before the exit callbacks run, but only the caller that
-            // brings it to zero goes on to bbw.
-            bool lastReference = Interlocked.Decrement(ref amc) == 0;
+            // brings it to zero goes on to DefaultDomain_Uninitialize.
+            bool lastReference = Interlocked.Decrement(ref allDomainsCount) == 0;
             RunAppExitCallbacks();
             if (lastReference)
             {
-                bbw();
+                DefaultDomain_Uninitialize();
             }
         }
     }
@@ -1762,11 +1764,11 @@ internal unsafe partial class Module1
         {
             // This undoes the Interlocked.Increment made in LanguageSupport_Initialize, so it must
             // run only when that increment actually happened.
-            bool lastReference = Interlocked.Decrement(ref amc) == 0;
+            bool lastReference = Interlocked.Decrement(ref allDomainsCount) == 0;
             RunAppExitCallbacks();
             if (lastReference)
             {
-                bbw();
+                DefaultDomain_Uninitialize();
             }
         }
         catch (Exception nestedException)
@@ -1811,7 +1813,7 @@ internal unsafe partial class Module1
             }
             finally
             {
-                Interlocked.Increment(ref amc);
+                Interlocked.Increment(ref allDomainsCount);
                 referenceTaken = true;
             }
             bbt(p);
@@ -1891,9 +1893,9 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static void SetLockObject(object value)
     {
-        // The old handle pointer is cleared before bcj runs.
+        // The old handle pointer is cleared before LockObject_Set runs.
         lockHandle = null;
-        bcj(value);
+        LockObject_Set(value);
     }
 
     [SecuritySafeCritical]
@@ -1901,7 +1903,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsLockCreated()
     {
-        return bck() != null;
+        return LockObject_Get() != null;
     }
 
     [SecurityCritical]
@@ -1910,7 +1912,7 @@ internal unsafe partial class Module1
     {
         // The first reference creates the lock object and resets the count. Each InitializeLock
         // adds one reference, and each TerminateLock releases one; the lock is released through
-        // bcl when the count returns to zero.
+        // LockObject_Destruct when the count returns to zero.
         if (!IsLockCreated())
         {
             SetLockObject(new object());
@@ -1928,7 +1930,7 @@ internal unsafe partial class Module1
         lockRefCount = lockRefCount - 1;
         if (lockRefCount == 0)
         {
-            bcl();
+            LockObject_Destruct();
         }
     }
 
@@ -1936,14 +1938,14 @@ internal unsafe partial class Module1
     [SecurityCritical]
     internal static void EnterLock()
     {
-        Monitor.Enter(bck());
+        Monitor.Enter(LockObject_Get());
     }
 
     [DebuggerStepThrough]
     [SecurityCritical]
     internal static void ExitLock()
     {
-        Monitor.Exit(bck());
+        Monitor.Exit(LockObject_Get());
     }
 
     [SecurityCritical]
@@ -2078,9 +2080,9 @@ internal unsafe partial class Module1
             // the size value stored below, or the growth check in _atexit_helper misjudges how
             // full the list is.
             IntPtr buffer = Marshal.AllocHGlobal(128);
-            amk = (delegate*<void>*)EncodePointer(buffer.ToPointer());
-            aml = amk;
-            amj = 32u;
+            __onexitbegin_m = (delegate*<void>*)EncodePointer(buffer.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
         return result;

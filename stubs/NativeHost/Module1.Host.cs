@@ -17,21 +17,21 @@ internal unsafe partial class Module1
     [FixedAddressValueType]
     internal static int g_iBrowLogChg;
     [FixedAddressValueType]
-    internal static int amc;
+    internal static int allDomainsCount;
     [FixedAddressValueType]
-    internal static bool alz;
+    internal static bool initializedPerProcess;
     [FixedAddressValueType]
     internal static bool ama;
     [FixedAddressValueType]
-    internal static bool amb;
+    internal static bool initializedNative;
     [FixedAddressValueType]
-    internal static bool amf;
+    internal static bool initializedNativeFromCCTOR;
     [FixedAddressValueType]
-    internal static uint amj;
+    internal static uint __exit_list_size;
     [FixedAddressValueType]
-    internal static delegate*<void>* amk;
+    internal static delegate*<void>* __onexitbegin_m;
     [FixedAddressValueType]
-    internal static delegate*<void>* aml;
+    internal static delegate*<void>* __onexitend_m;
     /// <summary>The list control's item comparison callback (lParam1, lParam2, lParamSort).</summary>
     internal static delegate*<int, int, int, int> rs;
 
@@ -78,21 +78,21 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int azs(CTempLogCtrl* p, CStdioFile* file);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern bool bbb();
+    internal static extern bool DefaultDomain_HasPerProcess();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern bool bbc();
+    internal static extern bool DefaultDomain_HasNative();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void bbf();
+    internal static extern void DefaultDomain_Initialize();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void bbt(CrtImplementationDetails.LanguageSupport* p);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void bbw();
+    internal static extern void DefaultDomain_Uninitialize();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void bcj(object value);
+    internal static extern void LockObject_Set(object value);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern object bck();
+    internal static extern object LockObject_Get();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void bcl();
+    internal static extern void LockObject_Destruct();
 
     // Exit callbacks that the RegisterExitCallback functions hand to _atexit_m.
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
