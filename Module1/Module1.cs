@@ -572,7 +572,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* ControlBarDlg_GetMessageMap(CControlBarDlg* p)
     {
-        return amx();
+        return ControlBarDlg_GetThisMessageMap();
     }
 
     internal static void ControlBarDlg_SetInterface(CControlBarDlg* p, int bLan, int bBaudRate, int nBaudRate, int bRs232, int bMulti)
@@ -650,7 +650,7 @@ internal unsafe partial class Module1
         Window_GetWindowText((CWnd*)At(p, 712), (ATL.CStringT*)At(p, 680));
         *(int*)At(p, 696) = *(int*)At(p, 964);
         *(int*)At(p, 700) = *(int*)At(p, 968);
-        arl((CIniManaged*)At(p, 148));
+        IniManaged_Save((CIniManaged*)At(p, 148));
     }
 
     internal static int ControlBarDlg_PreTranslateMessage(CControlBarDlg* p, tagMSG* pMsg)
@@ -833,7 +833,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* InfoDispReportApp_GetMessageMap(CInfoDispReportApp* p)
     {
-        return aqm();
+        return InfoDispReportApp_GetThisMessageMap();
     }
 
     internal static void AboutDlg_Destruct(CAboutDlg* p)
@@ -1024,7 +1024,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* LogListCtrl_GetMessageMap(CLogListCtrl* p)
     {
-        return asz();
+        return LogListCtrl_GetThisMessageMap();
     }
 
     internal static void LogListCtrl_OnColumnClick(CLogListCtrl* p, tagNMHDR* pNMHDR, int* pResult)
@@ -1043,7 +1043,7 @@ internal unsafe partial class Module1
         }
         // The control itself is passed as the sort parameter so the comparison callback can read
         // the current column and direction.
-        SendMessageA(WindowHandle(p), LVM_SORTITEMS, (uint)p, (int)rs);
+        SendMessageA(WindowHandle(p), LVM_SORTITEMS, (uint)p, (int)LogListCtrl_CompareItems);
         *pResult = 0;
     }
 
@@ -1091,7 +1091,7 @@ internal unsafe partial class Module1
             uint count = Archive_ReadCount(ar);
             // When loading, the array is resized to the stored count before the elements are read
             // into its buffer, so the buffer and count read below already reflect the new size.
-            atr(p, (int)count, -1);
+            TextArray_SetSize(p, (int)count, -1);
         }
         SerializeStringElements(ar, *(ATL.CStringT**)At(p, 4), *(int*)At(p, 8));
     }
@@ -1112,7 +1112,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* MainFrame_GetMessageMap(CMainFrame* p)
     {
-        return aue();
+        return MainFrame_GetThisMessageMap();
     }
 
     internal static int MainFrame_PreCreateWindow(CMainFrame* p, tagCREATESTRUCTA* cs)
@@ -1315,7 +1315,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* ProgressDlg_GetMessageMap(CProgressDlg* p)
     {
-        return awh();
+        return ProgressDlg_GetThisMessageMap();
     }
 
     /// <summary>
@@ -1360,7 +1360,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* SetFilterDlg_GetMessageMap(CSetFilterDlg* p)
     {
-        return awv();
+        return SetFilterDlg_GetThisMessageMap();
     }
 
     internal static void SetFilterDlg_OnOK(CSetFilterDlg* p)
@@ -1430,7 +1430,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* TempLogCtrl_GetMessageMap(CTempLogCtrl* p)
     {
-        return ayu();
+        return TempLogCtrl_GetThisMessageMap();
     }
 
     internal static HBRUSH__* TempLogCtrl_OnCtlColor(CTempLogCtrl* p, CDC* pDC, uint nCtlColor)
@@ -1512,8 +1512,8 @@ internal unsafe partial class Module1
         {
             AfxThrowInvalidArgException();
         }
-        ban(p, index + 1, -1);
-        ayj((stTempErrorLog*)(*(byte**)At(p, 4) + index * 48), newElement);
+        TempErrorLogArray_SetSize(p, index + 1, -1);
+        TempErrorLog_Assign((stTempErrorLog*)(*(byte**)At(p, 4) + index * 48), newElement);
         return index;
     }
 
@@ -1528,7 +1528,7 @@ internal unsafe partial class Module1
             uint count = Archive_ReadCount(ar);
             // The array must be resized before the elements are read, since SerializeTempErrorLogs
             // writes straight into the existing buffer for the stored count.
-            ban(p, (int)count, -1);
+            TempErrorLogArray_SetSize(p, (int)count, -1);
         }
         SerializeTempErrorLogs(ar, *(stTempErrorLog**)At(p, 4), *(int*)At(p, 8));
     }
@@ -1578,9 +1578,9 @@ internal unsafe partial class Module1
         // overwrites the existing element in place.
         if (nIndex >= *(int*)At(p, 8))
         {
-            ban(p, nIndex + 1, -1);
+            TempErrorLogArray_SetSize(p, nIndex + 1, -1);
         }
-        ayj((stTempErrorLog*)(*(byte**)At(p, 4) + nIndex * 48), newElement);
+        TempErrorLog_Assign((stTempErrorLog*)(*(byte**)At(p, 4) + nIndex * 48), newElement);
     }
 
     internal static void SerializeTempErrorLogs(CArchive* ar, stTempErrorLog* pElements, int nCount)

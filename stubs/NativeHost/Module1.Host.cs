@@ -33,7 +33,7 @@ internal unsafe partial class Module1
     [FixedAddressValueType]
     internal static delegate*<void>* __onexitend_m;
     /// <summary>The list control's item comparison callback (lParam1, lParam2, lParamSort).</summary>
-    internal static delegate*<int, int, int, int> rs;
+    internal static delegate*<int, int, int, int> LogListCtrl_CompareItems;
 
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int _atexit_m(delegate*<void> func);
@@ -44,31 +44,31 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern CWnd* AfxGetMainWnd();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern AFX_MSGMAP* amx();
+    internal static extern AFX_MSGMAP* ControlBarDlg_GetThisMessageMap();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern AFX_MSGMAP* aqm();
+    internal static extern AFX_MSGMAP* InfoDispReportApp_GetThisMessageMap();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern AFX_MSGMAP* asz();
+    internal static extern AFX_MSGMAP* LogListCtrl_GetThisMessageMap();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern AFX_MSGMAP* aue();
+    internal static extern AFX_MSGMAP* MainFrame_GetThisMessageMap();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern AFX_MSGMAP* awh();
+    internal static extern AFX_MSGMAP* ProgressDlg_GetThisMessageMap();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern AFX_MSGMAP* awv();
+    internal static extern AFX_MSGMAP* SetFilterDlg_GetThisMessageMap();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern AFX_MSGMAP* ayu();
+    internal static extern AFX_MSGMAP* TempLogCtrl_GetThisMessageMap();
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void anu(CControlBarDlg* p);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void arl(CIniManaged* p);
+    internal static extern void IniManaged_Save(CIniManaged* p);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern void atg(CLogListCtrl* p, int nMode);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void atr(TextArray* p, int nNewSize, int nGrowBy);
+    internal static extern void TextArray_SetSize(TextArray* p, int nNewSize, int nGrowBy);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void ban(TempErrorLogArray* p, int nNewSize, int nGrowBy);
+    internal static extern void TempErrorLogArray_SetSize(TempErrorLogArray* p, int nNewSize, int nGrowBy);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    internal static extern void ayj(stTempErrorLog* destination, stTempErrorLog* source);
+    internal static extern void TempErrorLog_Assign(stTempErrorLog* destination, stTempErrorLog* source);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int azi(CTempLogCtrl* p, CStdioFile* file);
     [MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
