@@ -8,7 +8,7 @@ using Communication;
 using StandIn;
 using Xunit;
 
-/// <summary>The link and command jobs, through Communications' public calls against the stand-in.</summary>
+/// <summary>The links and the device commands, through Communications' public calls against the stand-in.</summary>
 public class LinkTests
 {
     static CommunicationSetting Load(string path)
