@@ -894,32 +894,32 @@ internal unsafe partial class Module1
         return 0u;
     }
 
-    internal static int WinApp_RestartFlag32(CWinApp* p)
+    internal static int WinApp_RestoreAutosavedFilesAtRestart(CWinApp* p)
     {
         return *(int*)At(p, 172) & 32;
     }
 
-    internal static int WinApp_RestartFlag16(CWinApp* p)
+    internal static int WinApp_ReopenPreviousFilesAtRestart(CWinApp* p)
     {
         return *(int*)At(p, 172) & 16;
     }
 
-    internal static int WinApp_RestartFlag8(CWinApp* p)
+    internal static int WinApp_SupportsAutosaveAtInterval(CWinApp* p)
     {
         return *(int*)At(p, 172) & 8;
     }
 
-    internal static int WinApp_RestartFlag4(CWinApp* p)
+    internal static int WinApp_SupportsAutosaveAtRestart(CWinApp* p)
     {
         return *(int*)At(p, 172) & 4;
     }
 
-    internal static int WinApp_RestartFlag2(CWinApp* p)
+    internal static int WinApp_SupportsApplicationRecovery(CWinApp* p)
     {
         return *(int*)At(p, 172) & 2;
     }
 
-    internal static int WinApp_RestartFlag1(CWinApp* p)
+    internal static int WinApp_SupportsRestartManager(CWinApp* p)
     {
         return *(int*)At(p, 172) & 1;
     }

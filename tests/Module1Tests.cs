@@ -27,7 +27,7 @@ public unsafe class Module1Tests
         byte* app = stackalloc byte[200];
         *(int*)(app + 172) = 0b10110;
         CWinApp* a = (CWinApp*)app;
-        Assert.Equal(new[] { 0, 2, 4, 0, 16, 0 }, new[] { Module1.WinApp_RestartFlag1(a), Module1.WinApp_RestartFlag2(a), Module1.WinApp_RestartFlag4(a), Module1.WinApp_RestartFlag8(a), Module1.WinApp_RestartFlag16(a), Module1.WinApp_RestartFlag32(a) });
+        Assert.Equal(new[] { 0, 2, 4, 0, 16, 0 }, new[] { Module1.WinApp_SupportsRestartManager(a), Module1.WinApp_SupportsApplicationRecovery(a), Module1.WinApp_SupportsAutosaveAtRestart(a), Module1.WinApp_SupportsAutosaveAtInterval(a), Module1.WinApp_ReopenPreviousFilesAtRestart(a), Module1.WinApp_RestoreAutosavedFilesAtRestart(a) });
 
         byte* ctl = stackalloc byte[160];
         *(IntPtr*)(ctl + 136) = new IntPtr(0x1234);
